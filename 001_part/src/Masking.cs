@@ -1,0 +1,148 @@
+using UnityEngine;
+using System.Collections;
+
+public class Masking : MonoBehaviour {
+	
+	#region ----- Singleton
+
+    private static Masking m_instance = null;
+
+    public static Masking Instance {
+    	get{
+        	if(m_instance == null){
+        		m_instance = FindObjectOfType(typeof(Masking)) as Masking;
+        		
+        		if(m_instance == null){
+        			GameObject _prefab = new GameObject("Masking");
+        			m_instance = _prefab.AddComponent<Masking>();
+        		}
+            	DontDestroyOnLoad(m_instance.gameObject);
+            }
+            
+            return m_instance;
+        }
+    }
+    #endregion
+
+	private UIRect m_goDoorL = null;
+	private UIRect m_goDoorR = null;
+	private UIRect GODoorL {
+		get {
+			if(m_goDoorL == null) {
+				return m_goDoorL = CreatDoorL("DoorL");
+			} else {
+				return m_goDoorL;
+			}
+		}
+	}
+	
+	private UIRect GODoorR {
+		get {
+			if(m_goDoorR == null) {
+				return m_goDoorR = CreatDoorR("DoorR");
+			} else {
+				return m_goDoorR;
+			}
+		}
+	}
+	
+	private GameObject m_mask = null;
+
+	private UIRect CreatDoorR(string iName) {
+		UIRect _door = CreatDoorL(iName);
+		_door.UVReRight();
+		return _door;
+	}
+	
+	private UIRect CreatDoorL(string iName) {
+		UIRect _door = GUIManager.Instance.CreatRectUnlit(ImgDoorL, new Vector2(GameManager.Instance.Width / 2f, GameManager.Instance.Height - GameManager.Instance.ADHeight), Vector2.zero, LAYER_Z.L5, iName);
+		_door.Parent = this.gameObject.transform;
+		DontDestroyOnLoad(_door.GO);
+		return _door;
+	}
+	
+	private GameObject GreatBlock() {
+		GameObject _clone = GUIManager.Instance.GreatBlock();
+		_clone.transform.parent = this.gameObject.transform;
+		return _clone;
+	}
+	
+	private GameObject Mask {
+		get {
+			if(m_mask == null) {
+				return m_mask = GreatBlock();
+			} else {
+				return m_mask;
+			}
+		}
+	}
+
+	private Texture2D m_imgDoorL = null;
+	
+	private Texture2D ImgDoorL {
+		get {
+			ResoureUtility.CheckLoad(ref m_imgDoorL, GUIManager.Instance.PathImgDoorL);
+			return m_imgDoorL;
+		}
+	}
+
+	private TransitionWithDuration m_animWithDuration = null;
+
+	private TransitionWithDuration AnimWithDuration {
+		get {
+			if(m_animWithDuration == null) {
+				return m_animWithDuration = this.gameObject.AddComponent<TransitionWithDuration>();
+			} else {
+				return m_animWithDuration;
+			}
+		}
+	}
+	
+	public void OpenMask() {
+		Mask.active = true;
+	}
+	
+	public void CloseMask() {
+		Mask.active = false;
+	}
+
+	public void DoorCloseState() {
+		DoorState(0.25f);
+	}
+	
+	public void DoorOpenState() {
+		DoorState(0.75f);
+	}
+	
+	private void DoorState(float iMoveDist) {
+		float _posY = - GameManager.Instance.ADGuiHeight / 2f;
+		GODoorL.GUIPostion = new Vector2(- iMoveDist, _posY);
+		GODoorR.GUIPostion = new Vector2(iMoveDist, _posY);
+	}
+	
+	public IEnumerator PlayMoveDoorAnim() {
+		float _duration = 0.8f;
+		Vector3 _dist = GameManager.Instance.UnitWidth;
+		if(GODoorR.GUIPostion.x < 0.5f) {
+			_dist.x /= 2;
+		} else {
+			_dist.x /= -2;
+		}
+		
+		Vector3 _doorLFrom = GODoorL.RealPostion;
+		Vector3 _doorLTo = _doorLFrom - _dist;
+		Vector3 _doorRFrom = GODoorR.RealPostion;
+		Vector3 _doorRTo = _doorRFrom + _dist;
+		
+		System.Action<float> _animClip = (float iProgress) => {
+			GODoorL.RealPostion = Vector3.Lerp(_doorLFrom, _doorLTo, iProgress);
+			GODoorR.RealPostion = Vector3.Lerp(_doorRFrom, _doorRTo, iProgress);
+		};
+		
+		AnimWithDuration.Init(_animClip, _duration);
+		AnimWithDuration.StopAction = this.CloseMask;
+		OpenMask();
+		AnimWithDuration.Play();
+		yield return StartCoroutine(AnimWithDuration.IsDone());
+    }
+}

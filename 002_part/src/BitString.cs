@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+class BitString
+{
+	public int len;
+	public int val;
+
+	public BitString()
+	{
+
+	}
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+
+public static class GUIUtility {
+	private static Vector2 m_defaultResolution = new Vector2();
+	private static float m_scaleRateFixed = 0;
+	private static Vector2 m_scaleRateNonFixed = new Vector2();
+	
+	public static Vector2 DefaultResolution{
+		get{
+			if(m_defaultResolution == new Vector2()){
+				Debug.Log("SetScaleRate() isn't set yet.");
+			}
+			return m_defaultResolution;
+		}
+	}
+	
+	public static float ScaleRateFixed{
+		get{
+			if(m_scaleRateFixed == 0){
+				Debug.LogWarning("SetScaleRate() isn't set yet.");
+			}
+			return m_scaleRateFixed;
+		}
+	}
+	
+	
+	public static Vector2 ScaleRateNonFixed{
+		get{
+			if(m_scaleRateNonFixed == new Vector2()){
+				Debug.LogWarning("SetScaleRate() isn't set yet.");
+			}
+			return m_scaleRateNonFixed;
+		}
+	}
+	
+	public static void SetScaleRate(Vector2 iDefaultResolution){
+		if(iDefaultResolution.x == 0 || iDefaultResolution.y == 0){
+			Debug.LogWarning("The defaultResolution can't be zero.");
+			return ;
+		}
+		
+		m_defaultResolution = iDefaultResolution;
+
+		float tWidthRate = (float)Screen.width / iDefaultResolution.x;
+		float tHeightRate = (float)Screen.height / iDefaultResolution.y;
+		if(m_defaultResolution.y > m_defaultResolution.x){
+			if(tHeightRate > tWidthRate){
+				m_scaleRateFixed = tHeightRate;
+			}else{
+				m_scaleRateFixed = tWidthRate;
+			}
+		}else{
+			if(tHeightRate > tWidthRate){
+				m_scaleRateFixed = tWidthRate;
+			}else{
+				m_scaleRateFixed = tHeightRate;
+			}
+		}
+		
+		m_scaleRateNonFixed = new Vector2(tWidthRate, tHeightRate);
+	}
+	
+	public static void SetCameraSize(string iTagName){
+		GameObject.FindGameObjectWithTag(iTagName).GetComponent<Camera>().orthographicSize = Screen.height / 2;
+	}
+	
+	public static float GetCameraSize(string iTagName){
+		return GameObject.FindGameObjectWithTag(iTagName).GetComponent<Camera>().orthographicSize;
+	}
+		
+	//IGUIPosion:GUI Position(X:0~1,Y:0~1)
+	public static Vector3 TransformPostionGUIToReal(Vector2 iGUIPosion,float iLayerZ){
+		Vector3 tReal = iGUIPosion;
+		tReal.x *= Screen.width;
+		tReal.y *= Screen.height;
+		tReal.z = iLayerZ;
+		
+		return tReal;
+	}
+	
+	public static Vector2 TransformPostionRealToGUI(Vector2 iRealPosion){
+		Vector2 tGUIPosion = iRealPosion;
+		tGUIPosion.x /= Screen.width;
+		tGUIPosion.y /= Screen.height;
+		
+		return tGUIPosion;
+	}
+	
+	public static void TouchToMouse(){
+	}
+}
