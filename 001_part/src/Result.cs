@@ -166,6 +166,17 @@ public enum MATERIAL_STYLE
 
 }
 
+public enum SCALE_RATIO
+{
+    Width,
+    Height,
+    Screen,
+    Holding,
+    FULLSCREEN,
+    Fixed,
+    NonFixed,
+}
+
 public enum SCENE_NAME
 {
     Menu,

@@ -55,7 +55,7 @@ public class SocialNetworkingManager : MonoBehaviour {
     }
 
     public void LogIn() {
-        TeldatiaFacebookManager.Instance.LoginFacebook(FBTool.AppPermission.PUBLISH_ACTIONS);
+        TeldatiaFacebookManager.Instance.LoginFacebook(FBTool.AppPermission.publish_actions);
     }
 
     public void LogOut() {

@@ -70,6 +70,7 @@ public class FBTool
 		user_work_history = (ulong)1 << 38,
 		email = (ulong)1 << 39,
 		friends_birthday = (ulong)1 << 40,
+		PERMISSION_ALL = ((ulong)1 << 41) - 1,
 	}
 
 	public static FBUserInfo[] JsonObjectToUserInfoStruct(object iJsonDecodeObj)

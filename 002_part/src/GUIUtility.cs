@@ -86,6 +86,29 @@ public static class GUIUtility {
 		return tGUIPosion;
 	}
 	
+	private static GameObject m_touchObject = null;
+	private static bool m_isTouchOver = false;
+
+	//The first touch: OnMouseDown to the collider it begins on, OnMouseOver or OnMouseExit while it moves, OnMouseUp when it ends.
 	public static void TouchToMouse(){
+		Touch tTouch = Input.GetTouch(0);
+		RaycastHit tHit;
+		GameObject tHitObject = Physics.Raycast(Camera.main.ScreenPointToRay(tTouch.position), out tHit) ? tHit.collider.gameObject : null;
+		if(tTouch.phase == TouchPhase.Began){
+			m_touchObject = tHitObject;
+			m_isTouchOver = true;
+			if(m_touchObject != null) m_touchObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+		}else if(m_touchObject == null){
+			return;
+		}else if(tTouch.phase == TouchPhase.Ended || tTouch.phase == TouchPhase.Canceled){
+			m_touchObject.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+			m_touchObject = null;
+		}else if(tHitObject == m_touchObject){
+			m_isTouchOver = true;
+			m_touchObject.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);
+		}else if(m_isTouchOver){
+			m_isTouchOver = false;
+			m_touchObject.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }

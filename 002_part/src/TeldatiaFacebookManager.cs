@@ -530,6 +530,7 @@ public class TeldatiaFacebookManager
 	}
 
 	public void PlaceOrder(string iItemName){
+		FacebookAndroid.placeOrder(iItemName, m_Listener.name, "OnPlaceOrderResponse");
 	}
 	
 	public bool isLogin ()

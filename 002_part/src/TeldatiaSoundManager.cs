@@ -5,6 +5,11 @@
  */
 using UnityEngine;
 
+public enum eSource {
+	BGM = 0,
+	SE = 1,
+}
+
 public class TeldatiaSoundManager : MonoBehaviour {
 	
 	static TeldatiaSoundManager m_instance = null;

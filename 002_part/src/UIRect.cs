@@ -295,3 +295,16 @@ public class UIRect : UIRoot
         return vertices;
     }
 }
+
+public enum MeshPivot
+{
+    TopLeft,
+    TopCenter,
+    TopRight,
+    MiddleLeft,
+    MiddleCenter,
+    MiddleRight,
+    BottomLeft,
+    BottomCenter,
+    BottomRight,
+}

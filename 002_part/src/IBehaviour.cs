@@ -1,0 +1,6 @@
+/*
+ * Marks the timed behaviours (ActionsForTime and the TransitionAction family).
+ */
+public interface IBehaviour
+{
+}
