@@ -118,11 +118,13 @@ public class JPGEncoder
 
 	private float[] block = new float[64];
 	private float[] dctTemp = new float[64];
+	private float[] dctSums = new float[4];
+	private float[] dctDiffs = new float[4];
 	private int[] DU = new int[64];
 
-	// Bits of the byte being filled, from the most significant down, and how many are used.
-	private int bytenew = 0;
-	private int bytepos = 0;
+	// Bits written but not yet sent as a whole byte (the low bitCount bits of bitBuffer).
+	private int bitBuffer = 0;
+	private int bitCount = 0;
 
 	public JPGEncoder(Texture2D texture, float quality)
 	{
@@ -140,8 +142,8 @@ public class JPGEncoder
 	public void doEncoding()
 	{
 		byteout = new ByteArray();
-		bytenew = 0;
-		bytepos = 0;
+		bitBuffer = 0;
+		bitCount = 0;
 
 		int width = texture.width;
 		int height = texture.height;
@@ -191,9 +193,9 @@ public class JPGEncoder
 		}
 
 		// Fill the last byte with 1 bits.
-		if (bytepos > 0)
+		if (bitCount > 0)
 		{
-			int fill = 8 - bytepos;
+			int fill = 8 - bitCount;
 			writeBits((1 << fill) - 1, fill);
 		}
 
@@ -292,27 +294,35 @@ public class JPGEncoder
 	{
 		for (int y = 0; y < 8; y++)
 		{
-			for (int u = 0; u < 8; u++)
-			{
-				float sum = 0f;
-				for (int x = 0; x < 8; x++)
-				{
-					sum += dctCos[u * 8 + x] * block[y * 8 + x];
-				}
-				dctTemp[y * 8 + u] = sum;
-			}
+			dct1D(block, y * 8, 1, dctTemp, y * 8, 1);
 		}
 		for (int u = 0; u < 8; u++)
 		{
-			for (int v = 0; v < 8; v++)
+			dct1D(dctTemp, u, 8, block, u, 8);
+		}
+	}
+
+	// 8-point DCT of the samples input[inStart + i * inStep], written to output[outStart + u * outStep].
+	// Basis row u is symmetric about its middle for even u and antisymmetric for odd u, so even
+	// frequencies need only the sums x[i] + x[7 - i] and odd ones the differences.
+	private void dct1D(float[] input, int inStart, int inStep, float[] output, int outStart, int outStep)
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			float a = input[inStart + i * inStep];
+			float b = input[inStart + (7 - i) * inStep];
+			dctSums[i] = a + b;
+			dctDiffs[i] = a - b;
+		}
+		for (int u = 0; u < 8; u++)
+		{
+			float[] half = (u & 1) == 0 ? dctSums : dctDiffs;
+			float sum = 0f;
+			for (int i = 0; i < 4; i++)
 			{
-				float sum = 0f;
-				for (int y = 0; y < 8; y++)
-				{
-					sum += dctCos[v * 8 + y] * dctTemp[y * 8 + u];
-				}
-				block[v * 8 + u] = sum;
+				sum += dctCos[u * 8 + i] * half[i];
 			}
+			output[outStart + u * outStep] = sum;
 		}
 	}
 
@@ -385,27 +395,23 @@ public class JPGEncoder
 		writeBits(bs.val, bs.len);
 	}
 
-	// Writes the low len bits of value, most significant first, stuffing a 0 after each 0xFF byte.
+	// Writes the low len bits of value (len up to 16), most significant first, stuffing a 0 after
+	// each 0xFF byte.
 	private void writeBits(int value, int len)
 	{
-		for (int i = len - 1; i >= 0; i--)
+		bitBuffer = (bitBuffer << len) | (value & ((1 << len) - 1));
+		bitCount += len;
+		while (bitCount >= 8)
 		{
-			if (((value >> i) & 1) != 0)
+			bitCount -= 8;
+			int b = (bitBuffer >> bitCount) & 0xFF;
+			byteout.writeByte((byte)b);
+			if (b == 0xFF)
 			{
-				bytenew |= 1 << (7 - bytepos);
-			}
-			bytepos++;
-			if (bytepos == 8)
-			{
-				byteout.writeByte((byte)bytenew);
-				if (bytenew == 0xFF)
-				{
-					byteout.writeByte(0);
-				}
-				bytenew = 0;
-				bytepos = 0;
+				byteout.writeByte(0);
 			}
 		}
+		bitBuffer &= (1 << bitCount) - 1;
 	}
 
 	private void writeWord(int value)
