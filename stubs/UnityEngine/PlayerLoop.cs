@@ -4,7 +4,8 @@
  * later answers), Start of new scripts (an IEnumerator Start runs as a coroutine), Update, the
  * coroutines, OnGUI, the destroys asked for during the frame, then a pending
  * Application.LoadLevel, which destroys every root not kept by DontDestroyOnLoad and builds the
- * named scene. Messages are found by name, private too, on the most derived class declaring them.
+ * named scene. A coroutine runs to its first yield when started and goes on from the next frame.
+ * Messages are found by name, private too, on the most derived class declaring them.
  * An exception in a message or coroutine is logged with its stack and the frame goes on.
  */
 using System;
@@ -28,6 +29,7 @@ namespace UnityEngine
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public readonly Coroutine handle = new Coroutine();
             public object waitFor;
+            public int startFrame;
         }
 
         /// <summary>The scene table: scene name to the code that builds its objects.</summary>
@@ -123,6 +125,7 @@ namespace UnityEngine
             foreach (Routine r in s_routines.ToList())
             {
                 if (r.owner.destroyed) { s_routines.Remove(r); continue; }
+                if (r.startFrame == FrameCount) continue;
                 Coroutine c = r.waitFor as Coroutine;
                 WWW w = r.waitFor as WWW;
                 if ((c != null && !c.done) || (w != null && !w.isDone)) continue;
@@ -205,7 +208,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Routine r = new Routine { owner = owner };
+            Routine r = new Routine { owner = owner, startFrame = FrameCount };
             r.stack.Push(routine);
             Step(r);
             if (!r.handle.done) s_routines.Add(r);
