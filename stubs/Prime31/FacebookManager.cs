@@ -22,12 +22,6 @@ namespace Prime31
 				loginSucceededEvent();
 		}
 
-		internal static void RaiseLoginFailed(string error)
-		{
-			if (loginFailedEvent != null)
-				loginFailedEvent(error);
-		}
-
 		internal static void RaiseLoggedOut()
 		{
 			if (loggedOutEvent != null)

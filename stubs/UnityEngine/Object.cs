@@ -34,7 +34,6 @@ namespace UnityEngine
 
         /// <summary>Destroyed at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj) { if (obj != null) PlayerLoop.DestroyLater(obj); }
-        public static void Destroy(Object obj, float delay) { Destroy(obj); }
         public static void DestroyImmediate(Object obj) { if (obj != null) PlayerLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
@@ -97,15 +96,12 @@ namespace UnityEngine
 
         /// <summary>Unity 4's active: the object's own switch.</summary>
         public bool active { get { return activeSelf; } set { activeSelf = value; } }
-        public void SetActive(bool value) { activeSelf = value; }
         public bool activeInHierarchy
         {
             get { return !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -186,8 +182,6 @@ namespace UnityEngine
         public override string name { get { return go == null ? base.name : go.name; } set { if (go == null) base.name = value; else go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public Renderer renderer { get { return go.renderer; } }
-        public Camera camera { get { return go.camera; } }
-        public Collider collider { get { return go.collider; } }
         public GUITexture guiTexture { get { return go.guiTexture; } }
 
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
@@ -205,8 +199,6 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>World position is the parent's plus the local one: translation only.</summary>
@@ -238,16 +230,11 @@ namespace UnityEngine
                 position = world;
             }
         }
-        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 localEulerAngles { get { return m_euler; } set { m_euler = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z)); } }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
         public Quaternion rotation { get { return Quaternion.Euler(m_euler); } set { localEulerAngles = value.eulerAngles; } }
         public void Rotate(Vector3 eulerAngles) { localEulerAngles = m_euler + eulerAngles; }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 translation) { position = position + translation; }
 
         static float Wrap(float angle) { return ((angle % 360f) + 360f) % 360f; }
     }

@@ -71,8 +71,8 @@ namespace UnityEngine
         /// <summary>A touch at a screen point (pixels, origin bottom left): down next frame, up the frame after.</summary>
         public static void Tap(Vector2 screenPoint)
         {
-            s_touchFrames.Enqueue(new[] { new Touch { fingerId = 0, position = screenPoint, phase = TouchPhase.Began, tapCount = 1 } });
-            s_touchFrames.Enqueue(new[] { new Touch { fingerId = 0, position = screenPoint, phase = TouchPhase.Ended, tapCount = 1 } });
+            s_touchFrames.Enqueue(new[] { new Touch { fingerId = 0, position = screenPoint, phase = TouchPhase.Began } });
+            s_touchFrames.Enqueue(new[] { new Touch { fingerId = 0, position = screenPoint, phase = TouchPhase.Ended } });
         }
 
         /// <summary>A key press seen by Input.GetKeyDown on the next frame.</summary>
@@ -98,7 +98,6 @@ namespace UnityEngine
         public static void Frame()
         {
             FrameCount++;
-            Time.Advance();
             Input.current = s_touchFrames.Count > 0 ? s_touchFrames.Dequeue() : new Touch[0];
             Input.keysDown = s_keys.Count > 0 ? s_keys.Dequeue() : KeyCode.None;
 
@@ -213,11 +212,6 @@ namespace UnityEngine
             Step(r);
             if (!r.handle.done) s_routines.Add(r);
             return r.handle;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Routine r in s_routines.Where(r => r.owner == (object)owner).ToList()) { r.handle.done = true; s_routines.Remove(r); }
         }
 
         /// <summary>Runs the routine to its next yield; a nested IEnumerator runs inside it.</summary>

@@ -36,7 +36,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Shader : Object
@@ -63,7 +62,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
         public Color GetColor(string propertyName) { Color c; return m_colors.TryGetValue(propertyName, out c) ? c : Color.white; }
-        public bool HasProperty(string propertyName) { return m_colors.ContainsKey(propertyName); }
     }
 
     public class Renderer : Component
@@ -95,10 +93,7 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.format = format;
         }
-
-        public TextureFormat format { get; private set; }
 
         Color[] Pixels { get { return m_pixels ?? (m_pixels = new Color[width * height]); } }
 
@@ -125,7 +120,6 @@ namespace UnityEngine
         public string text = string.Empty;
         public Font font;
         public float characterSize = 1;
-        public int fontSize;
         public TextAnchor anchor = TextAnchor.UpperLeft;
         public TextAlignment alignment = TextAlignment.Left;
         public Color color = Color.white;
@@ -135,7 +129,6 @@ namespace UnityEngine
     {
         public Texture texture;
         public Color color = Color.gray;
-        public Rect pixelInset;
     }
 
     /// <summary>Keeps its settings; no particle is simulated.</summary>
@@ -144,9 +137,6 @@ namespace UnityEngine
         public float startSize = 1;
         public float startLifetime = 5;
         public float startSpeed = 5;
-        public bool isPlaying = true;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Camera : Behaviour

@@ -15,22 +15,17 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         public static float timeScale = 1;
         public static float deltaTime { get { return FrameTime * timeScale; } }
-        public static float time { get; private set; }
-        public static int frameCount { get { return PlayerLoop.FrameCount; } }
-        internal static void Advance() { time += deltaTime; }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None = 0, Escape = 27, Menu = 319 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public struct Touch
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -39,7 +34,6 @@ namespace UnityEngine
         internal static KeyCode keysDown;
 
         public static int touchCount { get { return current.Length; } }
-        public static Touch[] touches { get { return (Touch[])current.Clone(); } }
         public static Touch GetTouch(int index) { return current[index]; }
         public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && keysDown == key; }
     }
@@ -142,7 +136,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public Texture2D texture { get; private set; }
         public bool isDone { get; private set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
         public void Dispose() { }
     }
 
@@ -152,7 +145,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
-        public float volume = 1;
         public float time;
         public bool isPlaying { get; private set; }
 
