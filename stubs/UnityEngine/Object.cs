@@ -92,7 +92,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
 
         /// <summary>Unity 4's active: the object's own switch.</summary>
         public bool active { get { return activeSelf; } set { activeSelf = value; } }
@@ -180,13 +179,11 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go == null ? base.name : go.name; } set { if (go == null) base.name = value; else go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public Renderer renderer { get { return go.renderer; } }
         public GUITexture guiTexture { get { return go.guiTexture; } }
 
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
