@@ -64,7 +64,7 @@ public class FacebookJobTests
             player.Send("send TeldatiaFacebookListener OnLoginFacebookResponse true;JAVA-TOKEN-123");
             Assert.Equal("Token = JAVA-TOKEN", Label(player.Send("tap GetAccessToken"), "Token"));
             player.Send("send TeldatiaFacebookListener OnGetAccessTokenResponse OTHER-TOKEN-456");
-            Assert.Equal("Token = OTHER-TOKEN-456".Substring(0, 18), Label(player.Send("tap GetAccessToken"), "Token"));
+            Assert.Equal("Token = OTHER-TOKE", Label(player.Send("tap GetAccessToken"), "Token"));
             player.Send("send TeldatiaFacebookListener OnPlaceOrderResponse false;not paid");
             Assert.Contains("PlaceOrder_Response = false;not paid", player.Output);
             player.Send("send TeldatiaFacebookListener OnLogOutFacebookResponse");
