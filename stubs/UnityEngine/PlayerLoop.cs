@@ -4,9 +4,10 @@
  * later answers), Start of new scripts (an IEnumerator Start runs as a coroutine), Update, the
  * coroutines, OnGUI, the destroys asked for during the frame, then a pending
  * Application.LoadLevel, which destroys every root not kept by DontDestroyOnLoad and builds the
- * named scene. A coroutine runs to its first yield when started and goes on from the next frame.
- * Messages are found by name, private too, on the most derived class declaring them.
- * An exception in a message or coroutine is logged with its stack and the frame goes on.
+ * named scene. A destroyed script gets OnDestroy first. A coroutine runs to its first yield when
+ * started and goes on from the next frame. Messages are found by name, private too, on the most
+ * derived class declaring them. An exception in a message or coroutine is logged with its stack
+ * and the frame goes on.
  */
 using System;
 using System.Collections;
@@ -197,11 +198,12 @@ namespace UnityEngine
             {
                 foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
                 if (go.transform.parent != null) go.transform.parent = null;
+                foreach (MonoBehaviour part in go.components.OfType<MonoBehaviour>().ToList()) Invoke(part, "OnDestroy");
                 foreach (Component part in go.components) part.destroyed = true;
                 s_objects.Remove(go);
             }
             else if (c is Transform) { DestroyNow(c.gameObject); return; }
-            else if (c != null) c.gameObject.components.Remove(c);
+            else if (c != null) { if (c is MonoBehaviour) Invoke((MonoBehaviour)c, "OnDestroy"); c.gameObject.components.Remove(c); }
             obj.destroyed = true;
         }
 

@@ -107,6 +107,17 @@ namespace UnityEngine
         public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = color; }
         public void SetPixels(Color[] colors) { Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
+
+        /// <summary>
+        /// Copies the screen's pixels in the source rect (origin bottom left) to destX, destY. Nothing
+        /// is drawn, so each screen pixel holds the camera's clear colour.
+        /// </summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            Color clear = new Color(0.19f, 0.3f, 0.47f);
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, clear);
+        }
         public void Apply() { }
     }
 
