@@ -140,19 +140,38 @@ public class UIToolkitTests
     }
 
     [Fact]
-    public void CurrentStateRunsTheSlotAtOnceWithoutPlaying()
+    public void ActionsRunOnceAStepWhileTimeStandsStill()
     {
         string log = "";
         ActionsForTime actions = new GameObject("actions").AddComponent<ActionsForTime>();
-        actions.Init(Letters(s => log += s), 0.06f, new[] { 2, 0 });
-        actions.CurrentState = 1; // slot 1 itself, not the order's entry
-        string warning = Capture(() => actions.CurrentState = 2); // beyond the order array
+        actions.Init(Letters(s => log += s), 0.06f);
+        Time.timeScale = 0;
+        try
+        {
+            actions.Play();
+            Frames(3);
+            Assert.Equal("A", log);
+        }
+        finally { Time.timeScale = 1; }
         Frames(3);
-        Assert.Equal("B", log);
+        Assert.Equal("AB", log);
+    }
+
+    [Fact]
+    public void CurrentStateRunsTheOrderPositionsActionAtOnceWithoutPlaying()
+    {
+        string log = "";
+        ActionsForTime actions = new GameObject("actions").AddComponent<ActionsForTime>();
+        actions.Init(Letters(s => log += s), 0.06f, new[] { 2, 0, 1, 1 }); // longer than the action list
+        actions.CurrentState = 1; // the order's entry: slot 0
+        actions.CurrentState = 3;
+        string warning = Capture(() => actions.CurrentState = 4); // beyond the order array
+        Frames(3);
+        Assert.Equal("AB", log);
         Assert.Contains("out of the range", warning);
-        actions.Play(); // from order position 1: slot 0
+        actions.Play(); // from order position 3: slot 1
         Frames(1);
-        Assert.Equal("BA", log);
+        Assert.Equal("ABB", log);
     }
 
     [Fact]

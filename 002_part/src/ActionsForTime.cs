@@ -22,10 +22,14 @@ public class ActionsForTime : MonoBehaviour, IBehaviour
     /// </summary>
     Int32 m_curIndex;
     /// <summary>
-    /// Seconds left in the current step. It starts equal to the step's full time, which is how
-    /// Update tells that a step is fresh.
+    /// Seconds left in the current step.
     /// </summary>
     Single m_curActTime;
+    /// <summary>
+    /// Set when a step begins and cleared when Update runs its action, so the action runs once per
+    /// step even while Time.deltaTime is zero.
+    /// </summary>
+    Boolean m_isStepStart;
 
     Single m_curTime;
     Single m_desireTime;
@@ -182,8 +186,7 @@ public class ActionsForTime : MonoBehaviour, IBehaviour
     {
         get { return m_curIndex; }
 
-        // Runs the action stored at that slot of the action array right away, without going
-        // through the order array and without starting playback.
+        // Runs the action that order position maps to right away, without starting playback.
         set
         {
             if (value > m_indexOrder.Length - 1 || value < 0)
@@ -194,7 +197,7 @@ public class ActionsForTime : MonoBehaviour, IBehaviour
 
             m_curIndex = value;
 
-            m_desireAction[m_curIndex]();
+            m_desireAction[m_indexOrder[m_curIndex]]();
         }
     }
 
@@ -224,6 +227,7 @@ public class ActionsForTime : MonoBehaviour, IBehaviour
 
         m_curIndex = index;
         m_curActTime = m_desireActTime[m_indexOrder[m_curIndex]];
+        m_isStepStart = true;
 
         m_curTime = 0;
         m_curLoopTime = 0;
@@ -255,10 +259,10 @@ public class ActionsForTime : MonoBehaviour, IBehaviour
     {
         if (m_isPlay)
         {
-            // True only on the first frame of a step, because the countdown below lowers the value
-            // right after; this is what makes each action run once per step.
-            if (m_curActTime == m_desireActTime[m_indexOrder[m_curIndex]])
+            // True only on the first frame of a step; this is what makes each action run once per step.
+            if (m_isStepStart)
             {
+                m_isStepStart = false;
                 m_desireAction[m_indexOrder[m_curIndex]]();
             }
 
@@ -304,9 +308,10 @@ public class ActionsForTime : MonoBehaviour, IBehaviour
                     }
                 }
 
-                // Loads the next step's full time, which makes the first check of the next frame
-                // fire that step's action.
+                // Loads the next step's full time and marks it begun, which makes the first check of
+                // the next frame fire that step's action.
                 m_curActTime = m_desireActTime[m_indexOrder[m_curIndex]];
+                m_isStepStart = true;
             }
         }
     }
