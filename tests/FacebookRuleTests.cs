@@ -78,6 +78,35 @@ public class FacebookRuleTests
     }
 
     [Fact]
+    public void LoginCachesTheTokenWithNobodySubscribed()
+    {
+        FacebookAndroid.logout();
+        FacebookAndroid.loginWithRequestedPermissions(new[] { "email" });
+        Frames(3);
+        Assert.StartsWith("EAA", TeldatiaFacebookManager.Instance.MyToken);
+    }
+
+    [Fact]
+    public void PanelTakesAFriendsListOfOneAndDrawsTheRest()
+    {
+        GameObject go = new GameObject("FacebookTest");
+        go.AddComponent<GUITexture>();
+        go.AddComponent<FacebookTest>();
+        try
+        {
+            Frames(1);
+            Rect button = GUI.Controls.First(c => c.Text == "Get friends").Position;
+            PlayerLoop.Tap(new Vector2(button.center.x, Screen.height - button.center.y));
+            Frames(2); // the panel's handler now waits for the friends
+            ((TeldatiaFacebookListener)UnityEngine.Object.FindObjectOfType(typeof(TeldatiaFacebookListener))).GetFriendsEvent(new[] { new FBFrindeInfo { id = "1" } });
+            string log = Capture(() => Frames(1));
+            Assert.DoesNotContain("Exception", log);
+            Assert.Contains(GUI.Controls, c => c.Text == "LattActionFunction = GetFriends_Response");
+        }
+        finally { UnityEngine.Object.DestroyImmediate(go); }
+    }
+
+    [Fact]
     public void LogoutClearsTheCachedTokenAndUser()
     {
         TeldatiaFacebookManager manager = TeldatiaFacebookManager.Instance;

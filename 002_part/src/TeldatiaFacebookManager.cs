@@ -164,6 +164,13 @@ public class TeldatiaFacebookListener:MonoBehaviour
 		FacebookManager.loggedOutEvent += LogOutFacebookEvent;
 	}
 
+	void OnDestroy ()
+	{
+		FacebookManager.loginSucceededEvent -= loginSucceededEvent;
+		FacebookManager.loginFailedEvent -= loginFailedEvent;
+		FacebookManager.loggedOutEvent -= LogOutFacebookEvent;
+	}
+
 	/// <summary>
 	/// Expects text of the form "&lt;bool&gt;;&lt;token or error&gt;"; for example, "true;abc"
 	/// reports success with the token abc.
@@ -180,11 +187,12 @@ public class TeldatiaFacebookListener:MonoBehaviour
 
 	private void LoginFacebookEvent (bool iResult,string iAccessTokenOrErrorString)
 	{
+		// The token is cached on the manager before subscribers are called, so they can already
+		// read MyToken, and it is cached when nobody subscribes too.
+		if (iResult)
+			TeldatiaFacebookManager.Instance.MyToken = iAccessTokenOrErrorString;
 		if (LoginFacebook_Response != null) {
 			if (iResult) {
-				// The token is cached on the manager before subscribers are called, so they can
-				// already read MyToken.
-				TeldatiaFacebookManager.Instance.MyToken = iAccessTokenOrErrorString;
 				LoginFacebook_Response (true,iAccessTokenOrErrorString);
 			} 
 			else {

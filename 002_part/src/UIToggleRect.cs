@@ -35,7 +35,7 @@ public class UIToggleRect:UIRect
 			m_totalState = iUVs.Count;
 		}
 		
-		if(iTextures.Length > 1){
+		if(iTextures.Length > 1 || iUVs == null){
 			m_textures = iTextures;
 			m_totalState = iTextures.Length;
 		}
