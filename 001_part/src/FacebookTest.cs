@@ -5,20 +5,28 @@ public class FacebookTest : MonoBehaviour {
 	private string m_Token = string.Empty;
 	private FBFrindeInfo[] m_myFriends ;
 	private FBUserInfo m_FBUserInfo;
+	private TeldatiaFacebookListener.EventHandlerBoolAndMessage m_onLogin, m_onPlaceOrder;
+	private TeldatiaFacebookListener.EventHandler0 m_onLogOut;
 	
 	void Start() {
-		TeldatiaFacebookListener.LoginFacebook_Response += (iResult,iMsg) =>{
+		TeldatiaFacebookListener.LoginFacebook_Response += m_onLogin = (iResult,iMsg) =>{
 		};
-		TeldatiaFacebookListener.LogOutFacebook_Response += () =>{
+		TeldatiaFacebookListener.LogOutFacebook_Response += m_onLogOut = () =>{
 			m_myFriends = null;
 			m_Token = string.Empty;
 			m_FBUserInfo = null;
 			test_LastCallFunction = string.Empty;
 		};
-    TeldatiaFacebookListener.PlaceOrder_Response += (iResault, iMessage) =>
+    TeldatiaFacebookListener.PlaceOrder_Response += m_onPlaceOrder = (iResault, iMessage) =>
     {
 
     };
+	}
+	
+	void OnDestroy() {
+		TeldatiaFacebookListener.LoginFacebook_Response -= m_onLogin;
+		TeldatiaFacebookListener.LogOutFacebook_Response -= m_onLogOut;
+		TeldatiaFacebookListener.PlaceOrder_Response -= m_onPlaceOrder;
 	}
 	
 	private void GetUserInfo_Response(FBUserInfo iInfo){
@@ -73,7 +81,7 @@ public class FacebookTest : MonoBehaviour {
 		if(GUI.Button(new Rect(0, 180, 150, 30 ), "Invite Friends") ) {
 			TeldatiaFacebookManager.Instance.InviteFriends("請加入我們 ** Test **");
 		}
-		if(GUI.Button(new Rect(0, 210, 150, 30 ), "Get User Picture") ) {
+		if(GUI.Button(new Rect(0, 210, 150, 30 ), "Get User Picture") && m_FBUserInfo != null) {
 			TeldatiaFacebookManager.Instance.GetUserPicture(m_FBUserInfo.id,GetUserPicture_Response);
 		}
 		if(GUI.Button(new Rect(0, 240, 150, 30), "Post Message api") ) {
@@ -102,6 +110,8 @@ public class FacebookTest : MonoBehaviour {
 		}
 		if(GUI.Button(new Rect(0, 300, 150, 30) ,"Post Image(no Web)")) {
 			Texture2D screenshot = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false) ;
+			screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+			screenshot.Apply();
 			TeldatiaFacebookManager.Instance.PostImage(screenshot,"我傳圖片上去了",PostImage_Response);
 		}
 		if(GUI.Button(new Rect(0, 330, 150, 30) ,"GetAccessToken")) {
@@ -132,7 +142,7 @@ public class FacebookTest : MonoBehaviour {
 			if(GUI.Button(new Rect(0, 390, 440 , 30), "UserInfo : Email = " + m_FBUserInfo.email + ", id = " + m_FBUserInfo.id  ) ) {
 			}
 		}
-		if(m_myFriends != null){
+		if(m_myFriends != null && m_myFriends.Length > 1){
 			if(GUI.Button(new Rect(0, 420, 440 , 30 ), "Friend_1_ID = " + m_myFriends[0].id +"   Friend_2_ID = " + m_myFriends[1].id ) ) {
 			}
 		}

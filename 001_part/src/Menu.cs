@@ -209,8 +209,10 @@ public class Menu : MonoBehaviour
         else
         {
             SocialNetworkingManager.Instance.LogIn();
-            TeldatiaFacebookListener.LoginFacebook_Response += (iResult, iMsg) =>
+            TeldatiaFacebookListener.EventHandlerBoolAndMessage _onLogin = null;
+            TeldatiaFacebookListener.LoginFacebook_Response += _onLogin = (iResult, iMsg) =>
             {
+                TeldatiaFacebookListener.LoginFacebook_Response -= _onLogin;
                 if (iResult) 
                     SocialNetworkingManager.Instance.PostMessage(_bestTime, SocialNetworkingManager.Instance.PostMessageFinish); 
             };

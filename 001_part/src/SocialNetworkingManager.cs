@@ -28,6 +28,8 @@ public class SocialNetworkingManager : MonoBehaviour {
     public string m_fbIdTw = string.Empty;
     public string m_fbIdCn = string.Empty;
     private string m_fbId = string.Empty;
+    private TeldatiaFacebookListener.EventHandlerBoolAndMessage m_onLogin;
+    private TeldatiaFacebookListener.EventHandler0 m_onLogOut;
 
     void Start() {
         switch (GameManager.Instance.Language) {
@@ -41,7 +43,7 @@ public class SocialNetworkingManager : MonoBehaviour {
                 break;
         }
         TeldatiaFacebookManager.Instance.InitFacebook(m_fbId);
-        TeldatiaFacebookListener.LoginFacebook_Response += (bool iResult, string iMsg) => {
+        TeldatiaFacebookListener.LoginFacebook_Response += m_onLogin = (bool iResult, string iMsg) => {
             m_isLogin = iResult;
             if (iResult) {
                 Debug.Log("Facebook login success.");
@@ -49,9 +51,14 @@ public class SocialNetworkingManager : MonoBehaviour {
                 Debug.Log("Facebook login fail: " + iMsg);
             }
         };
-        TeldatiaFacebookListener.LogOutFacebook_Response += () => {
+        TeldatiaFacebookListener.LogOutFacebook_Response += m_onLogOut = () => {
             m_isLogin = false;
         };
+    }
+
+    void OnDestroy() {
+        TeldatiaFacebookListener.LoginFacebook_Response -= m_onLogin;
+        TeldatiaFacebookListener.LogOutFacebook_Response -= m_onLogOut;
     }
 
     public void LogIn() {
