@@ -266,7 +266,7 @@ public class GUIManager : MonoBehaviour {
     return rFont;
   }
 
-  public UIText GreatCustomText(FONT_STYLE iFontStyle ,float iFontSize ,Vector2 iGUIPostion ,LAYER_Z iLayerZ ,string iName) {
+  public UIText CreateCustomText(FONT_STYLE iFontStyle ,float iFontSize ,Vector2 iGUIPostion ,LAYER_Z iLayerZ ,string iName) {
     UIText rText = new UIText(Instantiate(GetPrefabFont(iFontStyle)) as GameObject, iName);
     rText.Text = string.Empty;
     rText.GUIPostion = iGUIPostion;
@@ -278,7 +278,7 @@ public class GUIManager : MonoBehaviour {
     return rText;
   }
 
-  public UIButton CreaButtonNum(BlendTexture iBlendTexture, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIButton CreateButtonNum(BlendTexture iBlendTexture, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
     UIButton rButton = new UIButton(GetMaterial(MATERIAL_STYLE.Color), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Width, iName);
     rButton.GUIPostion = iGUIPostion;
     rButton.LayerZ = (int)iLayerZ;
@@ -286,7 +286,7 @@ public class GUIManager : MonoBehaviour {
     return rButton;
   }
 
-  public UIButton CreatButton(BlendTexture iBlendTexture ,Vector3 iGUIPostion ,LAYER_Z iLayerZ ,string iName) {
+  public UIButton CreateButton(BlendTexture iBlendTexture ,Vector3 iGUIPostion ,LAYER_Z iLayerZ ,string iName) {
     UIButton rButton = new UIButton(GetMaterial(MATERIAL_STYLE.Color), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Height, iName);
     rButton.GUIPostion = iGUIPostion;
     rButton.LayerZ = (int)iLayerZ;
@@ -297,35 +297,35 @@ public class GUIManager : MonoBehaviour {
     return rButton;
   }
 
-  public UIRect CreatRectTransparent(BlendTexture iBlendTexture, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIRect CreateRectTransparent(BlendTexture iBlendTexture, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
     UIRect rTransparent = new UIRect(GetMaterial(MATERIAL_STYLE.Transparent), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Height, iName);
     rTransparent.GUIPostion = iGUIPostion;
     rTransparent.LayerZ = (int)iLayerZ;
     return rTransparent;
   }
 
-  public UIRect CreatRectUnlit(Texture2D iTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIRect CreateRectUnlit(Texture2D iTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
     UIRect rRect = new UIRect(GetMaterial(MATERIAL_STYLE.Unlit), iTexture, iSize, SCALE_RATIO.Width, iName);
     rRect.GUIPostion = iGUIPostion;
     rRect.LayerZ = (int)iLayerZ;
     return rRect;
   }
 
-  public UIRect CreatRectUnlitByPath(string iPathTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
-    return CreatRectUnlit(Resources.Load(iPathTexture) as Texture2D, iSize, iGUIPostion, iLayerZ, iName);
+  public UIRect CreateRectUnlitByPath(string iPathTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+    return CreateRectUnlit(Resources.Load(iPathTexture) as Texture2D, iSize, iGUIPostion, iLayerZ, iName);
   }
 
-  public UIRect CreatBackground() {
-    return CreatRectUnlitByPath(PathImgWhite, new Vector2(GameManager.Instance.Width ,GameManager.Instance.Height - GameManager.Instance.ADHeight), new Vector2(0, -GameManager.Instance.ADGuiHeight/2), LAYER_Z.BG ,"GameBG");
+  public UIRect CreateBackground() {
+    return CreateRectUnlitByPath(PathImgWhite, new Vector2(GameManager.Instance.Width ,GameManager.Instance.Height - GameManager.Instance.ADHeight), new Vector2(0, -GameManager.Instance.ADGuiHeight/2), LAYER_Z.BG ,"GameBG");
   }
 
-  public UIRect CreatMask() {
+  public UIRect CreateMask() {
     UIButton rMask = new UIButton(GetMaterial(MATERIAL_STYLE.Transparent), Resources.Load(PathImgMask) as Texture2D, new Vector2(GameManager.Instance.Width, GameManager.Instance.Height), SCALE_RATIO.Width, "Mask");
     rMask.LayerZ = -7 ;
     return rMask;
   }
 
-  public GameObject GreatBlock() {
+  public GameObject CreateBlock() {
     GameObject tBlockObj = new GameObject("Block");
     tBlockObj.transform.position = new Vector3(0, 0, -7f);
     BoxCollider tBoxCollider = tBlockObj.AddComponent<BoxCollider>();
@@ -333,7 +333,7 @@ public class GUIManager : MonoBehaviour {
     return tBlockObj;
   }
 
-  public UIRect CreatGameItem(string iPathTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIRect CreateGameItem(string iPathTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
     UIRect rRect = new UIRect(GetMaterial(MATERIAL_STYLE.Transparent), Resources.Load(iPathTexture) as Texture2D, iSize, SCALE_RATIO.Height, iName);
     rRect.GUIPostion = iGUIPostion;
     rRect.LayerZ = (int)iLayerZ;

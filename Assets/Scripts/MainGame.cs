@@ -299,7 +299,7 @@ public class MainGame : MonoBehaviour {
 	private GOItem GOItem1 {
 		get {
 			if(m_goItem1 == null){
-				return m_goItem1 = GreatItem("1");	
+				return m_goItem1 = CreateGOItem("1");	
 			}
 			else{
 				return m_goItem1;
@@ -314,7 +314,7 @@ public class MainGame : MonoBehaviour {
 	private GOItem GOItem2 {
 		get {
 			if(m_goItem2 == null){
-				return m_goItem2 = GreatItem("2");	
+				return m_goItem2 = CreateGOItem("2");	
 			}
 			else{
 				return m_goItem2;
@@ -326,7 +326,7 @@ public class MainGame : MonoBehaviour {
 	private UIText GOTime {
 		get {
 			if(m_goTime == null){
-				return m_goTime = GreatText(FONT_STYLE.Endless, 5f, PosTime, "DisplayTime");
+				return m_goTime = CreateText(FONT_STYLE.Endless, 5f, PosTime, "DisplayTime");
 			}
 			else{
 				return m_goTime;
@@ -338,7 +338,7 @@ public class MainGame : MonoBehaviour {
 	private UIText GOCount {
 		get {
 			if(m_goCount == null){
-				return m_goCount = GreatText(FONT_STYLE.Endless, 5f, PosCount, "DisplayCount");
+				return m_goCount = CreateText(FONT_STYLE.Endless, 5f, PosCount, "DisplayCount");
 			}
 			else{
 				return m_goCount;
@@ -350,7 +350,7 @@ public class MainGame : MonoBehaviour {
 	private UIText GOEnter {
 		get {
 			if(m_goEnter == null){
-				return m_goEnter = GreatText(FONT_STYLE.Endless, 9f, PosEnter, "DisplayEnter");
+				return m_goEnter = CreateText(FONT_STYLE.Endless, 9f, PosEnter, "DisplayEnter");
 			}
 			else{
 				return m_goEnter;
@@ -446,28 +446,28 @@ public class MainGame : MonoBehaviour {
 	}
 
 	private void InitBG() {
-		CreatUnit(BlendImgGameUnit, PosCounter1, "Counter1");
-		CreatUnit(BlendImgGameUnit, PosCounter2, "Counter2");
-		GUIManager.Instance.CreatBackground();
-		CreatBackground();
+		CreateUnit(BlendImgGameUnit, PosCounter1, "Counter1");
+		CreateUnit(BlendImgGameUnit, PosCounter2, "Counter2");
+		GUIManager.Instance.CreateBackground();
+		CreateBackground();
 	}
 
 	private void InitBtn() {
 		Vector2 stateDist = new Vector2(-0.5f,-0.5f);
 		Vector2 uiDist = new Vector2(160f/GameManager.Instance.Width/2, 116f/GameManager.Instance.Height/2);
-		UIButton btn0 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 2, uiDist.y * 1), "Btn0");
-		UIButton btn00 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 1), "Btn00");
-		UIButton btn1 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 1, uiDist.y * 3), "Btn1");
-		UIButton btn2 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 3, uiDist.y * 3), "Btn2");
-		UIButton btn3 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 3), "Btn3");
-		UIButton btn4 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 1, uiDist.y * 5), "Btn4");
-		UIButton btn5 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 3, uiDist.y * 5), "Btn5");
-		UIButton btn6 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 5), "Btn6");
-		UIButton btn7 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 1, uiDist.y * 7), "Btn7");
-		UIButton btn8 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 3, uiDist.y * 7), "Btn8");
-		UIButton btn9 = CreatBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 7), "Btn9");
-		UIButton btnDel = CreatBtnUpdate(stateDist + new Vector2(uiDist.x * 7, uiDist.y * 7), "BtnDel");
-		UIButton btnEnter = CreatBtnUpdate(stateDist + new Vector2(uiDist.x * 7, uiDist.y * 2), "BtnEnter");
+		UIButton btn0 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 2, uiDist.y * 1), "Btn0");
+		UIButton btn00 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 1), "Btn00");
+		UIButton btn1 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 1, uiDist.y * 3), "Btn1");
+		UIButton btn2 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 3, uiDist.y * 3), "Btn2");
+		UIButton btn3 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 3), "Btn3");
+		UIButton btn4 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 1, uiDist.y * 5), "Btn4");
+		UIButton btn5 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 3, uiDist.y * 5), "Btn5");
+		UIButton btn6 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 5), "Btn6");
+		UIButton btn7 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 1, uiDist.y * 7), "Btn7");
+		UIButton btn8 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 3, uiDist.y * 7), "Btn8");
+		UIButton btn9 = CreateBtnNum(stateDist + new Vector2(uiDist.x * 5, uiDist.y * 7), "Btn9");
+		UIButton btnDel = CreateBtnUpdate(stateDist + new Vector2(uiDist.x * 7, uiDist.y * 7), "BtnDel");
+		UIButton btnEnter = CreateBtnUpdate(stateDist + new Vector2(uiDist.x * 7, uiDist.y * 2), "BtnEnter");
 		btn0.OnMouse.UpEvent += EnterNum0;
 		btn00.OnMouse.UpEvent += EnterNum00;
 		btn1.OnMouse.UpEvent += EnterNum1;
@@ -499,12 +499,12 @@ public class MainGame : MonoBehaviour {
 
 	/// <returns>The item.</returns>
 	/// <param name="iName">I name.</param>
-	private GOItem GreatItem(string iName) {
+	private GOItem CreateGOItem(string iName) {
 		GOItem item = new GOItem();
-		item.GO = CreatItem("Item" + iName);
-		item.Img = CreatItem(GUIManager.Instance.PathImgWhite, "Img" + iName);
-		item.Card = CreatUnit(BlendImgGameUnitLocal, PosCard, "Card");
-		item.Price = GreatText(FONT_STYLE.Lucon, 6f, PosPrice, "DisplayPrice" + iName);
+		item.GO = CreateItem("Item" + iName);
+		item.Img = CreateItem(GUIManager.Instance.PathImgWhite, "Img" + iName);
+		item.Card = CreateUnit(BlendImgGameUnitLocal, PosCard, "Card");
+		item.Price = CreateText(FONT_STYLE.Lucon, 6f, PosPrice, "DisplayPrice" + iName);
 		((UIRoot)item.Img).Parent = item.GO.transform;
 		((UIRoot)item.Card).Parent = item.GO.transform;
 		((UIRoot)item.Price).Parent = item.GO.transform;
@@ -513,7 +513,7 @@ public class MainGame : MonoBehaviour {
 
 	/// <returns>The item.</returns>
 	/// <param name="name">Name.</param>
-	private GameObject CreatItem(string name){
+	private GameObject CreateItem(string name){
 		GameObject item = new GameObject(name);
 		item.transform.position = GUIUtility.TransformPostionGUIToReal(PosGameItem, item.transform.position.z);
 		return item;
@@ -522,48 +522,48 @@ public class MainGame : MonoBehaviour {
 	/// <returns>The item.</returns>
 	/// <param name="iPathTexture">I path texture.</param>
 	/// <param name="iName">I name.</param>
-	private UIRect CreatItem(string iPathTexture, string iName){
-		return GUIManager.Instance.CreatGameItem(iPathTexture, new Vector2(418, 248), PosGameItem, LAYER_Z.L2, iName);
+	private UIRect CreateItem(string iPathTexture, string iName){
+		return GUIManager.Instance.CreateGameItem(iPathTexture, new Vector2(418, 248), PosGameItem, LAYER_Z.L2, iName);
 	}
 
 	/// <returns>The background.</returns>
-	private UIRect CreatBackground(){
-		return GUIManager.Instance.CreatRectUnlitByPath(GUIManager.Instance.PathImgBGUnit, new Vector2(GameManager.Instance.Width, 125), PosBGContent, LAYER_Z.L1, "GameBGContent");
+	private UIRect CreateBackground(){
+		return GUIManager.Instance.CreateRectUnlitByPath(GUIManager.Instance.PathImgBGUnit, new Vector2(GameManager.Instance.Width, 125), PosBGContent, LAYER_Z.L1, "GameBGContent");
 	}
 
 	/// <returns>The text.</returns>
 	/// <param name="iGUIPostion">I GUI postion.</param>
 	/// <param name="iName">I name.</param>
-	private UIText GreatText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPostion, string iName){
-		return GUIManager.Instance.GreatCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L4, iName);
+	private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPostion, string iName){
+		return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L4, iName);
 	}
 
 	/// <returns>The unit.</returns>
 	/// <param name="iGUIPostion">I GUI postion.</param>
 	/// <param name="iName">I name.</param>
-	private UIRect CreatUnit(BlendTexture iBlendTexture, Vector3 iGUIPostion, string iName){
-		return GUIManager.Instance.CreatRectTransparent(iBlendTexture, iGUIPostion, LAYER_Z.L3, iName);
+	private UIRect CreateUnit(BlendTexture iBlendTexture, Vector3 iGUIPostion, string iName){
+		return GUIManager.Instance.CreateRectTransparent(iBlendTexture, iGUIPostion, LAYER_Z.L3, iName);
 	}
 
 	/// <returns>The button.</returns>
 	/// <param name="iGUIPostion">I GUI position.</param>
 	/// <param name="iName">I name.</param>
-	private UIButton CreatBtnNum(Vector3 iGUIPostion, string iName){
-		return CreaButtonNum(BlendImgBtnNum, iGUIPostion, iName);
+	private UIButton CreateBtnNum(Vector3 iGUIPostion, string iName){
+		return CreateButtonNum(BlendImgBtnNum, iGUIPostion, iName);
 	}
 
 	/// <returns>The button.</returns>
 	/// <param name="iGUIPostion">I GUI position.</param>
 	/// <param name="iName">I name.</param>
-	private UIButton CreatBtnUpdate(Vector3 iGUIPostion, string iName){
-		return CreaButtonNum(BlendImgGameUnitLocal, iGUIPostion, iName);
+	private UIButton CreateBtnUpdate(Vector3 iGUIPostion, string iName){
+		return CreateButtonNum(BlendImgGameUnitLocal, iGUIPostion, iName);
 	}
 
 	/// <returns>The button.</returns>
 	/// <param name="iGUIPostion">I GUI position.</param>
 	/// <param name="iName">I name.</param>
-	private UIButton CreaButtonNum(BlendTexture iBlendTexture, Vector3 iGUIPostion, string iName){
-		return GUIManager.Instance.CreaButtonNum(iBlendTexture, iGUIPostion, LAYER_Z.L3, iName);
+	private UIButton CreateButtonNum(BlendTexture iBlendTexture, Vector3 iGUIPostion, string iName){
+		return GUIManager.Instance.CreateButtonNum(iBlendTexture, iGUIPostion, LAYER_Z.L3, iName);
 	}
 
 	private void EnterNum1(){

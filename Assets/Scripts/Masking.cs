@@ -29,7 +29,7 @@ public class Masking : MonoBehaviour {
 	private UIRect GODoorL {
 		get {
 			if(m_goDoorL == null) {
-				return m_goDoorL = CreatDoorL("DoorL");
+				return m_goDoorL = CreateDoorL("DoorL");
 			} else {
 				return m_goDoorL;
 			}
@@ -39,7 +39,7 @@ public class Masking : MonoBehaviour {
 	private UIRect GODoorR {
 		get {
 			if(m_goDoorR == null) {
-				return m_goDoorR = CreatDoorR("DoorR");
+				return m_goDoorR = CreateDoorR("DoorR");
 			} else {
 				return m_goDoorR;
 			}
@@ -48,21 +48,21 @@ public class Masking : MonoBehaviour {
 	
 	private GameObject m_mask = null;
 
-	private UIRect CreatDoorR(string iName) {
-		UIRect _door = CreatDoorL(iName);
+	private UIRect CreateDoorR(string iName) {
+		UIRect _door = CreateDoorL(iName);
 		_door.UVReRight();
 		return _door;
 	}
 	
-	private UIRect CreatDoorL(string iName) {
-		UIRect _door = GUIManager.Instance.CreatRectUnlit(ImgDoorL, new Vector2(GameManager.Instance.Width / 2f, GameManager.Instance.Height - GameManager.Instance.ADHeight), Vector2.zero, LAYER_Z.L5, iName);
+	private UIRect CreateDoorL(string iName) {
+		UIRect _door = GUIManager.Instance.CreateRectUnlit(ImgDoorL, new Vector2(GameManager.Instance.Width / 2f, GameManager.Instance.Height - GameManager.Instance.ADHeight), Vector2.zero, LAYER_Z.L5, iName);
 		_door.Parent = this.gameObject.transform;
 		DontDestroyOnLoad(_door.GO);
 		return _door;
 	}
 	
-	private GameObject GreatBlock() {
-		GameObject _clone = GUIManager.Instance.GreatBlock();
+	private GameObject CreateBlock() {
+		GameObject _clone = GUIManager.Instance.CreateBlock();
 		_clone.transform.parent = this.gameObject.transform;
 		return _clone;
 	}
@@ -70,7 +70,7 @@ public class Masking : MonoBehaviour {
 	private GameObject Mask {
 		get {
 			if(m_mask == null) {
-				return m_mask = GreatBlock();
+				return m_mask = CreateBlock();
 			} else {
 				return m_mask;
 			}

@@ -31,7 +31,7 @@ public class Menu : MonoBehaviour
         get
         {
             if (m_goHelp == null)
-                return m_goHelp = CreatHelp();
+                return m_goHelp = CreateHelp();
 
             return m_goHelp;
         }
@@ -50,10 +50,10 @@ public class Menu : MonoBehaviour
     {
         Masking.Instance.DoorOpenState();
 
-        GUIManager.Instance.CreatBackground();
-        CreatTitle();
-        CreatUnit(PosBest, "Best");
-        UIText BestTime = GreatText(FONT_STYLE.Endless, 4.5f, PosBestTime, "BestTime");
+        GUIManager.Instance.CreateBackground();
+        CreateTitle();
+        CreateUnit(PosBest, "Best");
+        UIText BestTime = CreateText(FONT_STYLE.Endless, 4.5f, PosBestTime, "BestTime");
 
         if(RecordManager.Instance.GetTop(1) <= 0)
         {
@@ -64,10 +64,10 @@ public class Menu : MonoBehaviour
             BestTime.Text = GameManager.Instance.SecondsToStopwatch(RecordManager.Instance.GetTop(1));
         }
 
-        UIButton btnStart = CreatButton(PosBtnStart, "BtnStart");
-        UIButton btnMoreGame = CreatButton(PosBtnMoreGame, "BtnMoreGame");
-        UIButton btnHelp = CreatButton(PosBtnHelp, "BtnHelp");
-        UIButton btnFacebook = CreatButton(PosBtnFacebook, "Facebook");
+        UIButton btnStart = CreateButton(PosBtnStart, "BtnStart");
+        UIButton btnMoreGame = CreateButton(PosBtnMoreGame, "BtnMoreGame");
+        UIButton btnHelp = CreateButton(PosBtnHelp, "BtnHelp");
+        UIButton btnFacebook = CreateButton(PosBtnFacebook, "Facebook");
 
 
         btnStart.OnMouse.UpEvent += StartChengSceneToMainGame;
@@ -75,38 +75,38 @@ public class Menu : MonoBehaviour
         btnFacebook.OnMouse.UpEvent += FacebookPostMessage;
         btnHelp.OnMouse.UpEvent += OpenHelpe;
 
-        CreatBtnSpeaker(PosBtnSpeaker, "Speaker");
+        CreateBtnSpeaker(PosBtnSpeaker, "Speaker");
 
         GOHelp.Active = false;
     }
 
     //材質創造
-    private UIText GreatText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPostion, string iName = "new custom text")
+    private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPostion, string iName = "new custom text")
     {
-        return GUIManager.Instance.GreatCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L2, iName);
+        return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L2, iName);
     }
 
     //圖片材質創造
-    private UIRect CreatUnit(Vector3 iGUIPostion, string iName = "new rect")
+    private UIRect CreateUnit(Vector3 iGUIPostion, string iName = "new rect")
     {
-        return GUIManager.Instance.CreatRectTransparent(BlendImgMenuUnit, iGUIPostion, LAYER_Z.L2, iName);
+        return GUIManager.Instance.CreateRectTransparent(BlendImgMenuUnit, iGUIPostion, LAYER_Z.L2, iName);
     }
 
     //圖片按鈕創造
-    private UIButton CreatButton(Vector3 iGUIPostion, string iName = "new button")
+    private UIButton CreateButton(Vector3 iGUIPostion, string iName = "new button")
     {
-        return GUIManager.Instance.CreatButton(BlendImgMenuUnit, iGUIPostion, LAYER_Z.L2, iName);
+        return GUIManager.Instance.CreateButton(BlendImgMenuUnit, iGUIPostion, LAYER_Z.L2, iName);
     }
 
     //Menu標題材質
-    private UIRect CreatTitle()
+    private UIRect CreateTitle()
     {
-        return GUIManager.Instance.CreatRectUnlitByPath(GUIManager.Instance.PathImgMenuTitle, new Vector2(GameManager.Instance.Width, 412),
+        return GUIManager.Instance.CreateRectUnlitByPath(GUIManager.Instance.PathImgMenuTitle, new Vector2(GameManager.Instance.Width, 412),
             PosTitle, LAYER_Z.L1, "Title");
     }
 
     //Help按鈕創造
-    private UIButton CreatHelp()
+    private UIButton CreateHelp()
     {
         Texture2D tmpBtn = Resources.Load(GUIManager.Instance.PathImgHelp) as Texture2D;
         UIButton tmpBg = new UIButton(GUIManager.Instance.GetMaterial(MATERIAL_STYLE.Unlit), tmpBtn,
@@ -125,7 +125,7 @@ public class Menu : MonoBehaviour
     }
 
     //音量創造
-    private UIToggleButton CreatBtnSpeaker(Vector3 iGUIPostion, string iName = "new button")
+    private UIToggleButton CreateBtnSpeaker(Vector3 iGUIPostion, string iName = "new button")
     {
         List<Vector2[]> tmpUVList = new List<Vector2[]>();
         tmpUVList.Add(BlendImgMenuUnit.GetUV("Speaker" + TURN.Off));

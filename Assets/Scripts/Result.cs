@@ -48,26 +48,26 @@ public class Result : MonoBehaviour
     void InitGUI()
     {
         Masking.Instance.DoorCloseState();
-        CreatBlack();
+        CreateBlack();
 
-        CreatUnit(PosAccounts, "Accounts");
-        CreatUnit(PosFinish, "Finish");
-        CreatUnit(PosBest, "BestTime");
-        CreatUnit(PosTime, "Time");
+        CreateUnit(PosAccounts, "Accounts");
+        CreateUnit(PosFinish, "Finish");
+        CreateUnit(PosBest, "BestTime");
+        CreateUnit(PosTime, "Time");
 
-        CreatUnit(PosCounter3, "Counter3");
-        CreatUnit(PosCounter1, "Counter1");
+        CreateUnit(PosCounter3, "Counter3");
+        CreateUnit(PosCounter1, "Counter1");
 
-        UIText BestTime = GreatText(FONT_STYLE.Endless, 5, PosBestTime, "BestTime");
-        UIText CurrentTime = GreatText(FONT_STYLE.Endless, 5, PosCurrentTime, "CurrentTime");
-        UIText Account = GreatText(FONT_STYLE.Lucon, 6, PosAccount, "Account");
+        UIText BestTime = CreateText(FONT_STYLE.Endless, 5, PosBestTime, "BestTime");
+        UIText CurrentTime = CreateText(FONT_STYLE.Endless, 5, PosCurrentTime, "CurrentTime");
+        UIText Account = CreateText(FONT_STYLE.Lucon, 6, PosAccount, "Account");
 
 
         BestTime.Text = GameManager.Instance.SecondsToStopwatch(RecordManager.Instance.GetTop(1));
         CurrentTime.Text = GameManager.Instance.SecondsToStopwatch(GameManager.Instance.CurrentTime);
         Account.Text = GameManager.Instance.CurrentAccount.ToString();
 
-        UIButton btnMenu = CreatButton(PosBtnMenu, "BtnMenu");
+        UIButton btnMenu = CreateButton(PosBtnMenu, "BtnMenu");
         btnMenu.OnMouse.UpEvent += () =>
                     {
                         GameManager.Instance.ChengScene(SCENE_NAME.Menu);
@@ -75,38 +75,38 @@ public class Result : MonoBehaviour
                         TeldatiaSoundManager.Instance.PauseBGM();
                     };
 
-        CreatEndParticle();
+        CreateEndParticle();
     }
 
 
 
     //材質創造
-    private UIText GreatText(FONT_STYLE iFontStyle, float iFontSize, Vector2 iGUIPostion, string iName = "new custom text")
+    private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector2 iGUIPostion, string iName = "new custom text")
     {
-        return GUIManager.Instance.GreatCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L7, iName);
+        return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L7, iName);
     }
 
     //圖片材質創造
-    private UIRect CreatUnit(Vector2 iGUIPostion, string iName = "new rect")
+    private UIRect CreateUnit(Vector2 iGUIPostion, string iName = "new rect")
     {
-        return GUIManager.Instance.CreatRectTransparent(BlendImgResultUnit, iGUIPostion, LAYER_Z.L6, iName);
+        return GUIManager.Instance.CreateRectTransparent(BlendImgResultUnit, iGUIPostion, LAYER_Z.L6, iName);
     }
 
     //圖片按鈕創造
-    private UIButton CreatButton(Vector2 iGUIPostion, string iName = "new button")
+    private UIButton CreateButton(Vector2 iGUIPostion, string iName = "new button")
     {
-        return GUIManager.Instance.CreatButton(BlendImgResultUnit, iGUIPostion, LAYER_Z.L6, iName);
+        return GUIManager.Instance.CreateButton(BlendImgResultUnit, iGUIPostion, LAYER_Z.L6, iName);
     }
 
     //黑幕
-    private UIRect CreatBlack()
+    private UIRect CreateBlack()
     {
-        return GUIManager.Instance.CreatRectUnlitByPath(GUIManager.Instance.PathImgBlack,
+        return GUIManager.Instance.CreateRectUnlitByPath(GUIManager.Instance.PathImgBlack,
             new Vector2(GameManager.Instance.Width, GameManager.Instance.ADHeight), new Vector2(0, 0.5f - GameManager.Instance.ADGuiHeight / 2), LAYER_Z.Camera, "Black");
     }
 
     //Pscat效果
-    private GameObject CreatEndParticle()
+    private GameObject CreateEndParticle()
     {
         Vector3 vPos = GUIUtility.TransformPostionGUIToReal(Vector2.up * 0.5f, 0);
         GameObject vPrefab = Instantiate(Resources.Load(GUIManager.Instance.PathPrefabEndParticle), vPos, Quaternion.identity) as GameObject;

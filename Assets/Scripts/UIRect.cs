@@ -1,6 +1,6 @@
 /*
  * Builds a textured quad for the interface. The constructors create nothing themselves: SetRect
- * checks the inputs and stores a CreatGO delegate, and UIRoot runs it on the first access to the
+ * checks the inputs and stores a CreateGO delegate, and UIRoot runs it on the first access to the
  * game object. The delegate makes a unit quad centred on its origin, applies optional atlas UVs,
  * and scales the transform to the rect's pixel size times a screen scale rate. After that, the
  * pivot can be moved by rewriting vertices, and the UV property and the two mirroring helpers edit
@@ -14,7 +14,7 @@ public class UIRect : UIRoot
     MeshFilter m_meshFilter;
 
     /// <summary>
-    /// Parameterless constructor for subclasses. It sets no CreatGO, so accessing the object logs
+    /// Parameterless constructor for subclasses. It sets no CreateGO, so accessing the object logs
     /// an error until one is assigned.
     /// </summary>
     protected UIRect() { }
@@ -67,7 +67,7 @@ public class UIRect : UIRoot
 
     void SetRect(Material iMaterial, Texture2D iTexture, Vector2[] iUV, Vector2 iSize, SCALE_RATIO iScaleType, String iName)
     {
-        // On failure CreatGO stays unset, so every later access to the object logs an error and
+        // On failure CreateGO stays unset, so every later access to the object logs an error and
         // returns null, zero or nothing.
         if (iTexture == null || iMaterial == null)
         {
@@ -78,7 +78,7 @@ public class UIRect : UIRoot
 
         // The parameters are captured by the delegate, so the object is built later from the
         // values passed here.
-        this.CreatGO = delegate
+        this.CreateGO = delegate
         {
             GameObject rectGO;
             if (iName == null) rectGO = new GameObject();

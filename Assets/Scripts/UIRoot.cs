@@ -1,5 +1,5 @@
 /*
- * Base for interface elements that wraps one lazily created GameObject. CreatGO must be set by a
+ * Base for interface elements that wraps one lazily created GameObject. CreateGO must be set by a
  * subclass or caller. The first call to CheckGOIsNull, which every property runs, builds the
  * object through that delegate and stores it in m_go. Each accessor then reads or writes the
  * object's transform, renderer or material. When no object could be made, getters return zero
@@ -11,7 +11,7 @@ using System;
 public abstract class UIRoot
 {
     GameObject m_go;
-    public Func<GameObject> CreatGO;
+    public Func<GameObject> CreateGO;
 
     protected UIRoot() { }
 
@@ -40,8 +40,8 @@ public abstract class UIRoot
     {
         if (m_go == null)
         {
-            if (CreatGO != null) ResoureUtility.CheckObject<GameObject>(CreatGO, ref m_go);
-            else Debug.LogError("The delegate \"CreatGO\" isn't set yet");
+            if (CreateGO != null) ResoureUtility.CheckObject<GameObject>(CreateGO, ref m_go);
+            else Debug.LogError("The delegate \"CreateGO\" isn't set yet");
         }
 
         if (m_go == null) return true;

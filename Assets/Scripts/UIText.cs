@@ -16,7 +16,7 @@ public class UIText:UIRoot
 			return;
 		}
 		
-		CreatGO = 
+		CreateGO = 
 			()=>{
 				if(iName != null){
 					iGO.name = iName;
@@ -31,7 +31,7 @@ public class UIText:UIRoot
 			return;
 		}
 		
-		CreatGO = 
+		CreateGO = 
 			()=>{
 				GameObject tGO;
 				if(iName == null){

@@ -40,7 +40,7 @@ public class UIToggleRect:UIRect
 			m_totalState = iTextures.Length;
 		}
 		
-		CreatGO = 
+		CreateGO = 
 			()=>{
 				GameObject tGO;
 				if(iName == null){
