@@ -266,10 +266,10 @@ public class GUIManager : MonoBehaviour {
     return rFont;
   }
 
-  public UIText CreateCustomText(FONT_STYLE iFontStyle ,float iFontSize ,Vector2 iGUIPostion ,LAYER_Z iLayerZ ,string iName) {
+  public UIText CreateCustomText(FONT_STYLE iFontStyle ,float iFontSize ,Vector2 iGUIPosition ,LAYER_Z iLayerZ ,string iName) {
     UIText rText = new UIText(Instantiate(GetPrefabFont(iFontStyle)) as GameObject, iName);
     rText.Text = string.Empty;
-    rText.GUIPostion = iGUIPostion;
+    rText.GUIPosition = iGUIPosition;
     rText.LayerZ = (int)iLayerZ;
     rText.CharacterSize = iFontSize * GUIUtility.ScaleRateFixed;
     rText.Anchor = TextAnchor.MiddleCenter ;
@@ -278,17 +278,17 @@ public class GUIManager : MonoBehaviour {
     return rText;
   }
 
-  public UIButton CreateButtonNum(BlendTexture iBlendTexture, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIButton CreateButtonNum(BlendTexture iBlendTexture, Vector2 iGUIPosition, LAYER_Z iLayerZ, string iName) {
     UIButton rButton = new UIButton(GetMaterial(MATERIAL_STYLE.Color), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Width, iName);
-    rButton.GUIPostion = iGUIPostion;
+    rButton.GUIPosition = iGUIPosition;
     rButton.LayerZ = (int)iLayerZ;
     AddChengButtonColorEvent(rButton);
     return rButton;
   }
 
-  public UIButton CreateButton(BlendTexture iBlendTexture ,Vector3 iGUIPostion ,LAYER_Z iLayerZ ,string iName) {
+  public UIButton CreateButton(BlendTexture iBlendTexture ,Vector3 iGUIPosition ,LAYER_Z iLayerZ ,string iName) {
     UIButton rButton = new UIButton(GetMaterial(MATERIAL_STYLE.Color), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Height, iName);
-    rButton.GUIPostion = iGUIPostion;
+    rButton.GUIPosition = iGUIPosition;
     rButton.LayerZ = (int)iLayerZ;
     AddChengButtonColorEvent(rButton);
     rButton.OnMouse.DownEvent += () => {
@@ -297,22 +297,22 @@ public class GUIManager : MonoBehaviour {
     return rButton;
   }
 
-  public UIRect CreateRectTransparent(BlendTexture iBlendTexture, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIRect CreateRectTransparent(BlendTexture iBlendTexture, Vector2 iGUIPosition, LAYER_Z iLayerZ, string iName) {
     UIRect rTransparent = new UIRect(GetMaterial(MATERIAL_STYLE.Transparent), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Height, iName);
-    rTransparent.GUIPostion = iGUIPostion;
+    rTransparent.GUIPosition = iGUIPosition;
     rTransparent.LayerZ = (int)iLayerZ;
     return rTransparent;
   }
 
-  public UIRect CreateRectUnlit(Texture2D iTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIRect CreateRectUnlit(Texture2D iTexture, Vector2 iSize, Vector2 iGUIPosition, LAYER_Z iLayerZ, string iName) {
     UIRect rRect = new UIRect(GetMaterial(MATERIAL_STYLE.Unlit), iTexture, iSize, SCALE_RATIO.Width, iName);
-    rRect.GUIPostion = iGUIPostion;
+    rRect.GUIPosition = iGUIPosition;
     rRect.LayerZ = (int)iLayerZ;
     return rRect;
   }
 
-  public UIRect CreateRectUnlitByPath(string iPathTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
-    return CreateRectUnlit(Resources.Load(iPathTexture) as Texture2D, iSize, iGUIPostion, iLayerZ, iName);
+  public UIRect CreateRectUnlitByPath(string iPathTexture, Vector2 iSize, Vector2 iGUIPosition, LAYER_Z iLayerZ, string iName) {
+    return CreateRectUnlit(Resources.Load(iPathTexture) as Texture2D, iSize, iGUIPosition, iLayerZ, iName);
   }
 
   public UIRect CreateBackground() {
@@ -333,9 +333,9 @@ public class GUIManager : MonoBehaviour {
     return tBlockObj;
   }
 
-  public UIRect CreateGameItem(string iPathTexture, Vector2 iSize, Vector2 iGUIPostion, LAYER_Z iLayerZ, string iName) {
+  public UIRect CreateGameItem(string iPathTexture, Vector2 iSize, Vector2 iGUIPosition, LAYER_Z iLayerZ, string iName) {
     UIRect rRect = new UIRect(GetMaterial(MATERIAL_STYLE.Transparent), Resources.Load(iPathTexture) as Texture2D, iSize, SCALE_RATIO.Height, iName);
-    rRect.GUIPostion = iGUIPostion;
+    rRect.GUIPosition = iGUIPosition;
     rRect.LayerZ = (int)iLayerZ;
     return rRect;
   }

@@ -68,9 +68,9 @@ public static class GUIUtility {
 		return GameObject.FindGameObjectWithTag(iTagName).GetComponent<Camera>().orthographicSize;
 	}
 		
-	//IGUIPosion:GUI Position(X:0~1,Y:0~1)
-	public static Vector3 TransformPostionGUIToReal(Vector2 iGUIPosion,float iLayerZ){
-		Vector3 tReal = iGUIPosion;
+	//iGUIPosition:GUI Position(X:0~1,Y:0~1)
+	public static Vector3 TransformPositionGUIToReal(Vector2 iGUIPosition,float iLayerZ){
+		Vector3 tReal = iGUIPosition;
 		tReal.x *= Screen.width;
 		tReal.y *= Screen.height;
 		tReal.z = iLayerZ;
@@ -78,12 +78,12 @@ public static class GUIUtility {
 		return tReal;
 	}
 	
-	public static Vector2 TransformPostionRealToGUI(Vector2 iRealPosion){
-		Vector2 tGUIPosion = iRealPosion;
-		tGUIPosion.x /= Screen.width;
-		tGUIPosion.y /= Screen.height;
+	public static Vector2 TransformPositionRealToGUI(Vector2 iRealPosition){
+		Vector2 tGUIPosition = iRealPosition;
+		tGUIPosition.x /= Screen.width;
+		tGUIPosition.y /= Screen.height;
 		
-		return tGUIPosion;
+		return tGUIPosition;
 	}
 	
 	private static GameObject m_touchObject = null;

@@ -515,7 +515,7 @@ public class MainGame : MonoBehaviour {
 	/// <param name="name">Name.</param>
 	private GameObject CreateItem(string name){
 		GameObject item = new GameObject(name);
-		item.transform.position = GUIUtility.TransformPostionGUIToReal(PosGameItem, item.transform.position.z);
+		item.transform.position = GUIUtility.TransformPositionGUIToReal(PosGameItem, item.transform.position.z);
 		return item;
 	}
 
@@ -532,38 +532,38 @@ public class MainGame : MonoBehaviour {
 	}
 
 	/// <returns>The text.</returns>
-	/// <param name="iGUIPostion">I GUI postion.</param>
+	/// <param name="iGUIPosition">I GUI postion.</param>
 	/// <param name="iName">I name.</param>
-	private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPostion, string iName){
-		return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L4, iName);
+	private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPosition, string iName){
+		return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPosition, LAYER_Z.L4, iName);
 	}
 
 	/// <returns>The unit.</returns>
-	/// <param name="iGUIPostion">I GUI postion.</param>
+	/// <param name="iGUIPosition">I GUI postion.</param>
 	/// <param name="iName">I name.</param>
-	private UIRect CreateUnit(BlendTexture iBlendTexture, Vector3 iGUIPostion, string iName){
-		return GUIManager.Instance.CreateRectTransparent(iBlendTexture, iGUIPostion, LAYER_Z.L3, iName);
+	private UIRect CreateUnit(BlendTexture iBlendTexture, Vector3 iGUIPosition, string iName){
+		return GUIManager.Instance.CreateRectTransparent(iBlendTexture, iGUIPosition, LAYER_Z.L3, iName);
 	}
 
 	/// <returns>The button.</returns>
-	/// <param name="iGUIPostion">I GUI position.</param>
+	/// <param name="iGUIPosition">I GUI position.</param>
 	/// <param name="iName">I name.</param>
-	private UIButton CreateBtnNum(Vector3 iGUIPostion, string iName){
-		return CreateButtonNum(BlendImgBtnNum, iGUIPostion, iName);
+	private UIButton CreateBtnNum(Vector3 iGUIPosition, string iName){
+		return CreateButtonNum(BlendImgBtnNum, iGUIPosition, iName);
 	}
 
 	/// <returns>The button.</returns>
-	/// <param name="iGUIPostion">I GUI position.</param>
+	/// <param name="iGUIPosition">I GUI position.</param>
 	/// <param name="iName">I name.</param>
-	private UIButton CreateBtnUpdate(Vector3 iGUIPostion, string iName){
-		return CreateButtonNum(BlendImgGameUnitLocal, iGUIPostion, iName);
+	private UIButton CreateBtnUpdate(Vector3 iGUIPosition, string iName){
+		return CreateButtonNum(BlendImgGameUnitLocal, iGUIPosition, iName);
 	}
 
 	/// <returns>The button.</returns>
-	/// <param name="iGUIPostion">I GUI position.</param>
+	/// <param name="iGUIPosition">I GUI position.</param>
 	/// <param name="iName">I name.</param>
-	private UIButton CreateButtonNum(BlendTexture iBlendTexture, Vector3 iGUIPostion, string iName){
-		return GUIManager.Instance.CreateButtonNum(iBlendTexture, iGUIPostion, LAYER_Z.L3, iName);
+	private UIButton CreateButtonNum(BlendTexture iBlendTexture, Vector3 iGUIPosition, string iName){
+		return GUIManager.Instance.CreateButtonNum(iBlendTexture, iGUIPosition, LAYER_Z.L3, iName);
 	}
 
 	private void EnterNum1(){
@@ -798,10 +798,10 @@ public class MainGame : MonoBehaviour {
 		Vector2 _dist = PosGameItem + new Vector2(0.02f, 0);
 		List<System.Action> _actions = new List<System.Action>();
 		_actions.Add(() => {
-			_curItem.Img.GUIPostion = _dist;
+			_curItem.Img.GUIPosition = _dist;
 		});
 		_actions.Add(() => {
-			_curItem.Img.GUIPostion = PosGameItem;
+			_curItem.Img.GUIPosition = PosGameItem;
 		});
 		AnimForTime.Init(_actions, duration);
 		AnimForTime.LoopTime = 2;
@@ -821,7 +821,7 @@ public class MainGame : MonoBehaviour {
 	}
 
 	private void ResetItemPos(){
-		Vector3 basePos = GUIUtility.TransformPostionGUIToReal(PosGameItem, GOItem1.GO.transform.position.z);
+		Vector3 basePos = GUIUtility.TransformPositionGUIToReal(PosGameItem, GOItem1.GO.transform.position.z);
 		GetNextItem().GO.transform.position = basePos + GameManager.Instance.UnitWidth;
 	}
 

@@ -116,27 +116,27 @@ public class Masking : MonoBehaviour {
 	
 	private void DoorState(float iMoveDist) {
 		float _posY = - GameManager.Instance.ADGuiHeight / 2f;
-		GODoorL.GUIPostion = new Vector2(- iMoveDist, _posY);
-		GODoorR.GUIPostion = new Vector2(iMoveDist, _posY);
+		GODoorL.GUIPosition = new Vector2(- iMoveDist, _posY);
+		GODoorR.GUIPosition = new Vector2(iMoveDist, _posY);
 	}
 	
 	public IEnumerator PlayMoveDoorAnim() {
 		float _duration = 0.8f;
 		Vector3 _dist = GameManager.Instance.UnitWidth;
-		if(GODoorR.GUIPostion.x < 0.5f) {
+		if(GODoorR.GUIPosition.x < 0.5f) {
 			_dist.x /= 2;
 		} else {
 			_dist.x /= -2;
 		}
 		
-		Vector3 _doorLFrom = GODoorL.RealPostion;
+		Vector3 _doorLFrom = GODoorL.RealPosition;
 		Vector3 _doorLTo = _doorLFrom - _dist;
-		Vector3 _doorRFrom = GODoorR.RealPostion;
+		Vector3 _doorRFrom = GODoorR.RealPosition;
 		Vector3 _doorRTo = _doorRFrom + _dist;
 		
 		System.Action<float> _animClip = (float iProgress) => {
-			GODoorL.RealPostion = Vector3.Lerp(_doorLFrom, _doorLTo, iProgress);
-			GODoorR.RealPostion = Vector3.Lerp(_doorRFrom, _doorRTo, iProgress);
+			GODoorL.RealPosition = Vector3.Lerp(_doorLFrom, _doorLTo, iProgress);
+			GODoorR.RealPosition = Vector3.Lerp(_doorRFrom, _doorRTo, iProgress);
 		};
 		
 		AnimWithDuration.Init(_animClip, _duration);

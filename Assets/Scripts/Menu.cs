@@ -81,21 +81,21 @@ public class Menu : MonoBehaviour
     }
 
     //材質創造
-    private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPostion, string iName = "new custom text")
+    private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector3 iGUIPosition, string iName = "new custom text")
     {
-        return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L2, iName);
+        return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPosition, LAYER_Z.L2, iName);
     }
 
     //圖片材質創造
-    private UIRect CreateUnit(Vector3 iGUIPostion, string iName = "new rect")
+    private UIRect CreateUnit(Vector3 iGUIPosition, string iName = "new rect")
     {
-        return GUIManager.Instance.CreateRectTransparent(BlendImgMenuUnit, iGUIPostion, LAYER_Z.L2, iName);
+        return GUIManager.Instance.CreateRectTransparent(BlendImgMenuUnit, iGUIPosition, LAYER_Z.L2, iName);
     }
 
     //圖片按鈕創造
-    private UIButton CreateButton(Vector3 iGUIPostion, string iName = "new button")
+    private UIButton CreateButton(Vector3 iGUIPosition, string iName = "new button")
     {
-        return GUIManager.Instance.CreateButton(BlendImgMenuUnit, iGUIPostion, LAYER_Z.L2, iName);
+        return GUIManager.Instance.CreateButton(BlendImgMenuUnit, iGUIPosition, LAYER_Z.L2, iName);
     }
 
     //Menu標題材質
@@ -113,7 +113,7 @@ public class Menu : MonoBehaviour
             new Vector2(GameManager.Instance.Width, GameManager.Instance.Height - GameManager.Instance.ADHeight), SCALE_RATIO.Screen, "Help");
 
         //加廣告
-        tmpBg.GUIPostion = new Vector2(0, -GameManager.Instance.ADGuiHeight / 2);
+        tmpBg.GUIPosition = new Vector2(0, -GameManager.Instance.ADGuiHeight / 2);
 
         tmpBg.LayerZ = -3;
         tmpBg.OnMouse.DownEvent += () =>
@@ -125,7 +125,7 @@ public class Menu : MonoBehaviour
     }
 
     //音量創造
-    private UIToggleButton CreateBtnSpeaker(Vector3 iGUIPostion, string iName = "new button")
+    private UIToggleButton CreateBtnSpeaker(Vector3 iGUIPosition, string iName = "new button")
     {
         List<Vector2[]> tmpUVList = new List<Vector2[]>();
         tmpUVList.Add(BlendImgMenuUnit.GetUV("Speaker" + TURN.Off));
@@ -137,7 +137,7 @@ public class Menu : MonoBehaviour
 
         UIToggleButton vUI = new UIToggleButton(GUIManager.Instance.GetMaterial(MATERIAL_STYLE.Color), BlendImgMenuUnit.GetTexture(), tmpUVList, vEvent, SCALE_RATIO.Holding, iName);
 
-        vUI.GUIPostion = iGUIPostion;
+        vUI.GUIPosition = iGUIPosition;
         vUI.LayerZ = -2;
         vUI.OnMouse.DownEvent += () =>
         {

@@ -81,21 +81,21 @@ public class Result : MonoBehaviour
 
 
     //材質創造
-    private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector2 iGUIPostion, string iName = "new custom text")
+    private UIText CreateText(FONT_STYLE iFontStyle, float iFontSize, Vector2 iGUIPosition, string iName = "new custom text")
     {
-        return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPostion, LAYER_Z.L7, iName);
+        return GUIManager.Instance.CreateCustomText(iFontStyle, iFontSize, iGUIPosition, LAYER_Z.L7, iName);
     }
 
     //圖片材質創造
-    private UIRect CreateUnit(Vector2 iGUIPostion, string iName = "new rect")
+    private UIRect CreateUnit(Vector2 iGUIPosition, string iName = "new rect")
     {
-        return GUIManager.Instance.CreateRectTransparent(BlendImgResultUnit, iGUIPostion, LAYER_Z.L6, iName);
+        return GUIManager.Instance.CreateRectTransparent(BlendImgResultUnit, iGUIPosition, LAYER_Z.L6, iName);
     }
 
     //圖片按鈕創造
-    private UIButton CreateButton(Vector2 iGUIPostion, string iName = "new button")
+    private UIButton CreateButton(Vector2 iGUIPosition, string iName = "new button")
     {
-        return GUIManager.Instance.CreateButton(BlendImgResultUnit, iGUIPostion, LAYER_Z.L6, iName);
+        return GUIManager.Instance.CreateButton(BlendImgResultUnit, iGUIPosition, LAYER_Z.L6, iName);
     }
 
     //黑幕
@@ -108,7 +108,7 @@ public class Result : MonoBehaviour
     //Pscat效果
     private GameObject CreateEndParticle()
     {
-        Vector3 vPos = GUIUtility.TransformPostionGUIToReal(Vector2.up * 0.5f, 0);
+        Vector3 vPos = GUIUtility.TransformPositionGUIToReal(Vector2.up * 0.5f, 0);
         GameObject vPrefab = Instantiate(Resources.Load(GUIManager.Instance.PathPrefabEndParticle), vPos, Quaternion.identity) as GameObject;
         vPrefab.transform.Rotate(90, 0, 0);
 

@@ -60,13 +60,13 @@ public abstract class UIRoot
         set { if (Transform != null) Transform.parent = value; }
     }
 
-    public Vector3 RealPostion
+    public Vector3 RealPosition
     {
         get { return CheckGOIsNull() ? new Vector3() : GO.transform.position; }
         set { if (!CheckGOIsNull()) GO.transform.position = value; }
     }
 
-    public Vector3 LocalPostion
+    public Vector3 LocalPosition
     {
         get { return CheckGOIsNull() ? new Vector3() : GO.transform.localPosition; }
         set { if (!CheckGOIsNull()) GO.transform.localPosition = value; }
@@ -74,9 +74,9 @@ public abstract class UIRoot
 
     /// <summary>
     /// The getter divides world x and y by the screen size in pixels. The setter converts through
-    /// GUIUtility.TransformPostionGUIToReal and keeps the current world z from LayerZ.
+    /// GUIUtility.TransformPositionGUIToReal and keeps the current world z from LayerZ.
     /// </summary>
-    public Vector2 GUIPostion
+    public Vector2 GUIPosition
     {
         get
         {
@@ -87,17 +87,17 @@ public abstract class UIRoot
 
         set
         {
-            if (!CheckGOIsNull()) GO.transform.position = GUIUtility.TransformPostionGUIToReal(value, LayerZ);
+            if (!CheckGOIsNull()) GO.transform.position = GUIUtility.TransformPositionGUIToReal(value, LayerZ);
         }
     }
 
-    public Vector3 GUILocalPostion
+    public Vector3 GUILocalPosition
     {
         set
         {
             if (!CheckGOIsNull())
             {
-                GO.transform.localPosition = GUIUtility.TransformPostionGUIToReal(value, GO.transform.localPosition.z);
+                GO.transform.localPosition = GUIUtility.TransformPositionGUIToReal(value, GO.transform.localPosition.z);
             }
         }
     }
