@@ -50,10 +50,10 @@ public class UIToolkitTests
         UIToggleRect rect = new UIToggleRect(Mat(), new Texture2D(64, 64), uvs, SCALE_RATIO.Fixed);
         Assert.Equal(new Vector3(32, 64, 1), rect.LocalScale);
         Assert.Equal(uvs[0], rect.UV);
-        rect.ChengState();
+        rect.ChangeState();
         Assert.Equal(uvs[1], rect.UV);
-        rect.ChengState();
-        rect.ChengState();
+        rect.ChangeState();
+        rect.ChangeState();
         Assert.Equal(0, rect.CurrentState);
         Assert.Equal(uvs[0], rect.UV);
 

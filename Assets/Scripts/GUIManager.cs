@@ -282,7 +282,7 @@ public class GUIManager : MonoBehaviour {
     UIButton rButton = new UIButton(GetMaterial(MATERIAL_STYLE.Color), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Width, iName);
     rButton.GUIPosition = iGUIPosition;
     rButton.LayerZ = (int)iLayerZ;
-    AddChengButtonColorEvent(rButton);
+    AddChangeButtonColorEvent(rButton);
     return rButton;
   }
 
@@ -290,7 +290,7 @@ public class GUIManager : MonoBehaviour {
     UIButton rButton = new UIButton(GetMaterial(MATERIAL_STYLE.Color), iBlendTexture.GetTexture(), iBlendTexture.GetUV(iName), SCALE_RATIO.Height, iName);
     rButton.GUIPosition = iGUIPosition;
     rButton.LayerZ = (int)iLayerZ;
-    AddChengButtonColorEvent(rButton);
+    AddChangeButtonColorEvent(rButton);
     rButton.OnMouse.DownEvent += () => {
       TeldatiaSoundManager.Instance.PlaySE(SoundManager.Instance.Button);
     };
@@ -339,7 +339,7 @@ public class GUIManager : MonoBehaviour {
     rRect.LayerZ = (int)iLayerZ;
     return rRect;
   }
-  public void AddChengButtonColorEvent(UIButton iButton) {
+  public void AddChangeButtonColorEvent(UIButton iButton) {
       iButton.OnMouse.DownEvent += () => {
         iButton.Material.SetColor("_EmisColor", GetColor(COLOR_STYLE.GrayTransparent));
       };

@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour {
     return GUIUtility.GetCameraSize("MainCamera") ;
   }
 
-  public void ChengScene(SCENE_NAME iSceneName) {
+  public void ChangeScene(SCENE_NAME iSceneName) {
     Application.LoadLevel(iSceneName.ToString());
   }
 

@@ -881,6 +881,6 @@ public class MainGame : MonoBehaviour {
 		RecordManager.Instance.Rank(GameManager.Instance.CurrentTime);
 		TeldatiaSoundManager.Instance.PauseBGM();
 		yield return StartCoroutine(Masking.Instance.PlayMoveDoorAnim());
-		GameManager.Instance.ChengScene(SCENE_NAME.Result);
+		GameManager.Instance.ChangeScene(SCENE_NAME.Result);
 	}
 }

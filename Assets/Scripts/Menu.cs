@@ -70,7 +70,7 @@ public class Menu : MonoBehaviour
         UIButton btnFacebook = CreateButton(PosBtnFacebook, "Facebook");
 
 
-        btnStart.OnMouse.UpEvent += StartChengSceneToMainGame;
+        btnStart.OnMouse.UpEvent += StartChangeSceneToMainGame;
         btnMoreGame.OnMouse.UpEvent += GameManager.Instance.MoreGame;
         btnFacebook.OnMouse.UpEvent += FacebookPostMessage;
         btnHelp.OnMouse.UpEvent += OpenHelpe;
@@ -156,16 +156,16 @@ public class Menu : MonoBehaviour
     }
 
     //換頁協程
-    private void StartChengSceneToMainGame()
+    private void StartChangeSceneToMainGame()
     {
-        StartCoroutine(ChengSceneToMainGame());
+        StartCoroutine(ChangeSceneToMainGame());
     }
 
-    private IEnumerator ChengSceneToMainGame()
+    private IEnumerator ChangeSceneToMainGame()
     {
         Masking.Instance.DoorOpenState();
         yield return StartCoroutine(Masking.Instance.PlayMoveDoorAnim());
-        GameManager.Instance.ChengScene(SCENE_NAME.MainGame);
+        GameManager.Instance.ChangeScene(SCENE_NAME.MainGame);
     }
 
     //開啟介紹

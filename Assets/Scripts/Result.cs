@@ -70,7 +70,7 @@ public class Result : MonoBehaviour
         UIButton btnMenu = CreateButton(PosBtnMenu, "BtnMenu");
         btnMenu.OnMouse.UpEvent += () =>
                     {
-                        GameManager.Instance.ChengScene(SCENE_NAME.Menu);
+                        GameManager.Instance.ChangeScene(SCENE_NAME.Menu);
                         GameManager.Instance.iconOn = true;
                         TeldatiaSoundManager.Instance.PauseBGM();
                     };

@@ -8,28 +8,28 @@ public class UITextureAnim : UIToggleRect
 	public UITextureAnim(Material iMaterial,Texture2D[] iTextures,float iPerTextureTime,SCALE_RATIO iScaleType ,string iName = null):
 	base(iMaterial,iTextures,iScaleType,iName)
 	{
-		InitChengTextureAnim(iPerTextureTime);
+		InitChangeTextureAnim(iPerTextureTime);
 	}
 	
 	public UITextureAnim(Material iMaterial,Texture2D[] iTextures,Vector2 iSize,float iPerTextureTime,SCALE_RATIO iScaleType,string iName = null):
 	base(iMaterial,iTextures,iSize,iScaleType,iName)
 	{
-		InitChengTextureAnim(iPerTextureTime);
+		InitChangeTextureAnim(iPerTextureTime);
 	}
 	
 	public UITextureAnim(Material iMaterial, Texture2D iTexture,List<Vector2[]> iUVs,float iPerTextureTime,SCALE_RATIO iScaleType,string iName = null):
 	base(iMaterial,iTexture,iUVs,iScaleType,iName)
 	{
-		InitChengTextureAnim(iPerTextureTime);
+		InitChangeTextureAnim(iPerTextureTime);
 	}
 	
 	public UITextureAnim(Material iMaterial, Texture2D iTexture,List<Vector2[]> iUVs, Vector2 iSize, float iPerTextureTime, SCALE_RATIO iScaleType, string iName = null):
 	base(iMaterial,iTexture,iUVs,iSize,iScaleType,iName)
 	{
-		InitChengTextureAnim(iPerTextureTime);
+		InitChangeTextureAnim(iPerTextureTime);
 	}
 
-	private void InitChengTextureAnim(float iPerActTime){
+	private void InitChangeTextureAnim(float iPerActTime){
 		List<Action> tActions = new List<Action>();
 		for(int index = 0;index < TotalState;index++){
 			string tIndex = index.ToString();
@@ -39,75 +39,75 @@ public class UITextureAnim : UIToggleRect
 				});
 		}
 		
-		ChangTextureAnim.Init(tActions,iPerActTime);
+		ChangeTextureAnim.Init(tActions,iPerActTime);
 	}
 	
-	private ActionsForTime ChangTextureAnim{
+	private ActionsForTime ChangeTextureAnim{
 		get{
 			if(CheckGOIsNull())
 				return null;
 			
-			if(m_changTextureAnim == null){
-				return m_changTextureAnim = GO.AddComponent<ActionsForTime>();
+			if(m_changeTextureAnim == null){
+				return m_changeTextureAnim = GO.AddComponent<ActionsForTime>();
 			}else{
-				return m_changTextureAnim;
+				return m_changeTextureAnim;
 			}
 		}
 	}
 	
-	private ActionsForTime m_changTextureAnim = null;
+	private ActionsForTime m_changeTextureAnim = null;
 	
 	public void Play(){
-		if(ChangTextureAnim != null)
-			ChangTextureAnim.Play(CurrentState);
+		if(ChangeTextureAnim != null)
+			ChangeTextureAnim.Play(CurrentState);
 	}
 	
 	public void Play(int iIndex){
-		if(ChangTextureAnim != null)
-			ChangTextureAnim.Play(iIndex);
+		if(ChangeTextureAnim != null)
+			ChangeTextureAnim.Play(iIndex);
 	}
 	
 	public IEnumerator IsDone(){
-		if(ChangTextureAnim != null)
-			yield return ChangTextureAnim.IsDone();
+		if(ChangeTextureAnim != null)
+			yield return ChangeTextureAnim.IsDone();
 	}
 	
 	public void Stop(){
-		if(ChangTextureAnim != null)
-			ChangTextureAnim.Stop();
+		if(ChangeTextureAnim != null)
+			ChangeTextureAnim.Stop();
 	}
 	
 	public float Duration{
 		get{
-			if(ChangTextureAnim == null)
+			if(ChangeTextureAnim == null)
 				return 0;
 			else
-				return ChangTextureAnim.Duration;
+				return ChangeTextureAnim.Duration;
 		}
 		set{
-			if(ChangTextureAnim != null)
-				ChangTextureAnim.Duration = value;
+			if(ChangeTextureAnim != null)
+				ChangeTextureAnim.Duration = value;
 		}
 	}
 	
 	public int LoopTime{
 		get{
-			if(ChangTextureAnim == null)
+			if(ChangeTextureAnim == null)
 				return 0;
 			else
-				return ChangTextureAnim.LoopTime;
+				return ChangeTextureAnim.LoopTime;
 		}
 		
 		set{
-			if(ChangTextureAnim != null)
-				ChangTextureAnim.LoopTime = value;
+			if(ChangeTextureAnim != null)
+				ChangeTextureAnim.LoopTime = value;
 		}
 	}
 	
 	public Action StopAction{
 		set{
-			if(ChangTextureAnim != null)
-				ChangTextureAnim.StopAction = value;
+			if(ChangeTextureAnim != null)
+				ChangeTextureAnim.StopAction = value;
 		}
 	}
 }

@@ -29,12 +29,12 @@ public class UIToggleButton:UIToggleRect
 	}
 	
 	private void SetStateActions(List<Action> iStateActions){
-		ChengStateEvent += 
+		ChangeStateEvent += 
 			(iCurrentState)=>{
 				iStateActions[iCurrentState]();
 			};
 		
-		OnMouse.UpEvent += ChengState;
+		OnMouse.UpEvent += ChangeState;
 	}
 	
 	private BoxCollider m_collider = null;

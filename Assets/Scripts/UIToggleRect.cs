@@ -80,7 +80,7 @@ public class UIToggleRect:UIRect
 				return tGO;
 			};
 				
-		ChengStateEvent += ChengStateTexture;
+		ChangeStateEvent += ChangeStateTexture;
 	}
 	
 	private int m_totalState = 0;
@@ -112,22 +112,22 @@ public class UIToggleRect:UIRect
 			}
 			
 			m_currentState = value;
-			ChengStateEvent(value);
+			ChangeStateEvent(value);
 		}
 	}
 	
-	protected event Action<int> ChengStateEvent = null;
+	protected event Action<int> ChangeStateEvent = null;
 	
-	public void ChengState(){
+	public void ChangeState(){
 		m_currentState ++;
 		if(m_currentState > m_totalState - 1 || m_currentState < 0)
 			m_currentState = 0;
-		ChengStateEvent(m_currentState);
+		ChangeStateEvent(m_currentState);
 	}
 
 	private List<Vector2[]> m_uvs = null;
 	private Texture2D[] m_textures = null;
-	private void ChengStateTexture(int iState){
+	private void ChangeStateTexture(int iState){
 		if(m_uvs == null){
 			Texture = m_textures[m_currentState];
 		}else{
