@@ -161,16 +161,16 @@ public class FBTool
 
 	public static T[] WebDataParser<T>(string iData)
 	{
-		string[] _slipData = iData.Split(';');
+		string[] _splitData = iData.Split(';');
 
-		if (_slipData.Length <= 0)
+		if (_splitData.Length <= 0)
 		{
 			FBTool.FBToolLog("Error 請到網站區塊設定資料");
 			return null;
 		}
 
 		List<T> _ret = new List<T>();
-		foreach (string _setData in _slipData)
+		foreach (string _setData in _splitData)
 		{
 			FBTool.FBToolLog(_setData);
 			string[] _parameterized = _setData.Split(',');
@@ -247,7 +247,7 @@ public class FBTool
 
 		FBTool.FBToolLog(iAppPermission.ToString());
 		string _json = "{scope:'";
-		string _scopePermisson = string.Empty;
+		string _scopePermission = string.Empty;
 
 		ulong _oneBit = 0x1;
 		ulong _data = (ulong)iAppPermission;
@@ -259,15 +259,15 @@ public class FBTool
 				FBTool.FBToolLog(_per);
 
 				if (_per != null)
-					_scopePermisson += "," + _per;
+					_scopePermission += "," + _per;
 			}
 		}
 
-		_scopePermisson = _scopePermisson.Remove(0, 1);
+		_scopePermission = _scopePermission.Remove(0, 1);
 
-		_scopePermisson += "'}";
+		_scopePermission += "'}";
 
-		_json += _scopePermisson;
+		_json += _scopePermission;
 		return _json;
 	}
 }

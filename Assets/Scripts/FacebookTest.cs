@@ -17,7 +17,7 @@ public class FacebookTest : MonoBehaviour {
 			m_FBUserInfo = null;
 			test_LastCallFunction = string.Empty;
 		};
-    TeldatiaFacebookListener.PlaceOrder_Response += m_onPlaceOrder = (iResault, iMessage) =>
+    TeldatiaFacebookListener.PlaceOrder_Response += m_onPlaceOrder = (iResult, iMessage) =>
     {
 
     };

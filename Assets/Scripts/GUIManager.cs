@@ -37,7 +37,7 @@ public class GUIManager : MonoBehaviour {
   }
   #endregion
 
-  #region Static Ptoperties
+  #region Static Properties
   public static GUIManager Instance {
     get {
       if (m_instance == null) {
@@ -54,7 +54,7 @@ public class GUIManager : MonoBehaviour {
   }
   #endregion
 
-  #region Ptoperties
+  #region Properties
   private string PathImgUnit {
     get {
       return m_pathImgUnit;

@@ -23,7 +23,7 @@ public class GameManager : MonoBehaviour {
   #region Static Fields
   private static GameManager m_instance = null ;
   #endregion
-  #region Ptoperties
+  #region Properties
   #region 螢幕長寬
   public float Width {
     get {
@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour {
   }
   #endregion
 
-  #region Static Ptoperties
+  #region Static Properties
   public static GameManager Instance {
     get {
       if (m_instance == null) {

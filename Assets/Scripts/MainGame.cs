@@ -489,7 +489,7 @@ public class MainGame : MonoBehaviour {
 		m_curCount = TotalCount;
 		GOTime.Text = "00:00";
 		GOCount.Text = m_curCount.ToString();
-		m_nextPrice = GetPricel(LEVEL.One);
+		m_nextPrice = GetPrice(LEVEL.One);
 		GOItem1.Price.Text = m_nextPrice.ToString();
 		((UIRoot)GOItem1.Img).Texture = (Texture2D)Resources.Load(GetItemImgPath(LEVEL.One));
 		ResetItemPos();
@@ -652,10 +652,10 @@ public class MainGame : MonoBehaviour {
 	}
 
 	private int GetPrice(){
-		return GetPricel(GetNextItemLevel());
+		return GetPrice(GetNextItemLevel());
 	}
 
-	private int GetPricel(LEVEL iLevel){
+	private int GetPrice(LEVEL iLevel){
 		int minPrice = 0;
 		int maxPrice = 0;
 		switch(iLevel){
@@ -686,13 +686,13 @@ public class MainGame : MonoBehaviour {
 		string path = GUIManager.Instance.PathImgGameItem;
 		switch(iLevel){
 			case LEVEL.One:
-				path += "item_1_" + GetlItemImgNum(LEVEL.One);
+				path += "item_1_" + GetItemImgNum(LEVEL.One);
 				break;
 			case LEVEL.Two:
-				path += "item_2_" + GetlItemImgNum(LEVEL.Two);
+				path += "item_2_" + GetItemImgNum(LEVEL.Two);
 				break;
 			case LEVEL.Three:
-				path += "item_3_" + GetlItemImgNum(LEVEL.Three);
+				path += "item_3_" + GetItemImgNum(LEVEL.Three);
 				break;
 			default:
 				Debug.LogWarning("The level isn't support.");
@@ -704,7 +704,7 @@ public class MainGame : MonoBehaviour {
 	/// <summary>
 	/// Gets the level item index.
 	/// </summary>
-	private int GetlItemImgNum(LEVEL iLevel){
+	private int GetItemImgNum(LEVEL iLevel){
 		ArrayList array = TableItemImg[iLevel] as ArrayList;
 		int index = Random.Range(0, array.Count);
 		int num = (int)array[index];
@@ -785,7 +785,7 @@ public class MainGame : MonoBehaviour {
 			ResetItemPrice();
 		}
 		else{
-			ResetCurrentPricel();
+			ResetCurrentPrice();
 		}
 		GOEnter.Text = string.Empty;
 		GOEnter.Color = GUIManager.Instance.GetColor(COLOR_STYLE.Gray);
@@ -830,12 +830,12 @@ public class MainGame : MonoBehaviour {
 	}
 
 	private void ResetItemPrice(){
-		ResetCurrentPricel();
+		ResetCurrentPrice();
 		m_nextPrice = GetPrice();
 		GetNextItem().Price.Text = m_nextPrice.ToString();
 	}
 
-	private void ResetCurrentPricel(){
+	private void ResetCurrentPrice(){
 		m_curPrice = m_nextPrice;
 	}
 

@@ -73,7 +73,7 @@ public class Menu : MonoBehaviour
         btnStart.OnMouse.UpEvent += StartChangeSceneToMainGame;
         btnMoreGame.OnMouse.UpEvent += GameManager.Instance.MoreGame;
         btnFacebook.OnMouse.UpEvent += FacebookPostMessage;
-        btnHelp.OnMouse.UpEvent += OpenHelpe;
+        btnHelp.OnMouse.UpEvent += OpenHelp;
 
         CreateBtnSpeaker(PosBtnSpeaker, "Speaker");
 
@@ -120,7 +120,7 @@ public class Menu : MonoBehaviour
         {
             TeldatiaSoundManager.Instance.PlaySE(SoundManager.Instance.Button);
         };
-        tmpBg.OnMouse.UpEvent += CloseHelpe;
+        tmpBg.OnMouse.UpEvent += CloseHelp;
         return tmpBg;
     }
 
@@ -132,8 +132,8 @@ public class Menu : MonoBehaviour
         tmpUVList.Add(BlendImgMenuUnit.GetUV("Speaker" + TURN.On));
 
         List<System.Action> vEvent = new List<System.Action>();
-        vEvent.Add(() => { SwithSound(TURN.Off); });
-        vEvent.Add(() => { SwithSound(TURN.On); });
+        vEvent.Add(() => { SwitchSound(TURN.Off); });
+        vEvent.Add(() => { SwitchSound(TURN.On); });
 
         UIToggleButton vUI = new UIToggleButton(GUIManager.Instance.GetMaterial(MATERIAL_STYLE.Color), BlendImgMenuUnit.GetTexture(), tmpUVList, vEvent, SCALE_RATIO.Holding, iName);
 
@@ -169,20 +169,20 @@ public class Menu : MonoBehaviour
     }
 
     //開啟介紹
-    private void OpenHelpe()
+    private void OpenHelp()
     {
         GOHelp.Active = true;
     }
 
     //關閉介紹
-    private void CloseHelpe()
+    private void CloseHelp()
     {
         GOHelp.Active = false;
         GameManager.Instance.SetIcon();
     }
 
     //音量調整
-    private void SwithSound(TURN iTurn)
+    private void SwitchSound(TURN iTurn)
     {
         switch (iTurn)
         {

@@ -6,9 +6,9 @@ public static class ResoureUtility {
 		where T:UnityEngine.Object{
 		if(rResource == null)
 		{
-			T tResule = (T)Resources.Load(iPath,typeof(T));
-			if(tResule != null){
-				rResource = tResule;
+			T tResult = (T)Resources.Load(iPath,typeof(T));
+			if(tResult != null){
+				rResource = tResult;
 			}else{
 				Debug.LogWarning("Load the resource("+iPath+") error.");
 			}

@@ -109,7 +109,7 @@ public class TeldatiaFacebookListener:MonoBehaviour
 	public static event EventHandlerBoolAndMessage LoginFacebook_Response;
 	public delegate void EventHandlerFBUserInfo (FBUserInfo UserInfo);
 	public static event EventHandlerFBUserInfo GetUserInfo_Response;
-	public delegate void EventHandlerFriendInfo (FBFrindeInfo[] FrindeInfo);
+	public delegate void EventHandlerFriendInfo (FBFrindeInfo[] FriendInfo);
 	public static event EventHandlerFriendInfo GetFriends_Response;
 	public delegate void EventHandlerUserPicture (string iUserID,Texture2D iPicture);
 	public static event EventHandlerUserPicture GetUserPicture_Response;
@@ -215,8 +215,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 	void OnGetUserInfoResponse (string iJSON)
 	{
 		// Only the first parsed entry is passed on.
-		FBUserInfo[] infoArry = FBTool.WebDataParser<FBUserInfo> ( iJSON );
-		GetUserInfoEvent(infoArry[0]);
+		FBUserInfo[] infoArray = FBTool.WebDataParser<FBUserInfo> ( iJSON );
+		GetUserInfoEvent(infoArray[0]);
 	}
 	
 	public void GetUserInfoEvent (FBUserInfo iUserInfo)
@@ -235,8 +235,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 	
 	void OnGetFriendsResponse (string iJSON)
 	{
-		FBFrindeInfo[] infoArry = FBTool.WebDataParser<FBFrindeInfo> (iJSON);
-		GetFriendsEvent( infoArry );
+		FBFrindeInfo[] infoArray = FBTool.WebDataParser<FBFrindeInfo> (iJSON);
+		GetFriendsEvent( infoArray );
 	}
 	
 	public void GetFriendsEvent (FBFrindeInfo[] infos)
@@ -247,8 +247,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 		
 		if (GetFriendsEventList.Count > 0) {
 			for(int i=0; i<GetFriendsEventList.Count; ++i) { 
-				Action<FBFrindeInfo[]> friendInfoArryAction = GetFriendsEventList[i] as Action<FBFrindeInfo[]>;
-				friendInfoArryAction(infos);
+				Action<FBFrindeInfo[]> friendInfoArrayAction = GetFriendsEventList[i] as Action<FBFrindeInfo[]>;
+				friendInfoArrayAction(infos);
 			}
 			GetFriendsEventList.Clear();
 		}
@@ -267,8 +267,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 		
 		if (GetUserPictureEventList.Count > 0) {
 			for(int i=0; i<GetUserPictureEventList.Count; ++i) { 
-				Action<string,Texture2D> friendInfoArryAction = GetUserPictureEventList[i] as Action<string,Texture2D>;
-				friendInfoArryAction(iFBOpenID,iPicture);
+				Action<string,Texture2D> userPictureAction = GetUserPictureEventList[i] as Action<string,Texture2D>;
+				userPictureAction(iFBOpenID,iPicture);
 			}
 			GetUserPictureEventList.Clear();
 		}
@@ -290,8 +290,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 		
 		if (GetAccessTokenEventList.Count > 0) {
 			for(int i=0; i<GetAccessTokenEventList.Count; ++i) { 
-				Action<string> friendInfoArryAction = GetAccessTokenEventList[i] as Action<string>;
-				friendInfoArryAction(iAccessToken);
+				Action<string> accessTokenAction = GetAccessTokenEventList[i] as Action<string>;
+				accessTokenAction(iAccessToken);
 			}
 			GetAccessTokenEventList.Clear();
 		}
@@ -315,8 +315,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 		
 		if (PostMessage_apiEventList.Count > 0) {
 			for(int i=0; i<PostMessage_apiEventList.Count; ++i) { 
-				Action<bool> friendInfoArryAction = PostMessage_apiEventList[i] as Action<bool>;
-				friendInfoArryAction(iResult);
+				Action<bool> postMessageAction = PostMessage_apiEventList[i] as Action<bool>;
+				postMessageAction(iResult);
 			}
 			PostMessage_apiEventList.Clear();
 		}
@@ -339,8 +339,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 
 		if (PostMessage_uiEventList.Count > 0) {
 			for(int i=0; i<PostMessage_uiEventList.Count; ++i) { 
-				Action<bool> friendInfoArryAction = PostMessage_uiEventList[i] as Action<bool>;
-				friendInfoArryAction(iResult);
+				Action<bool> postMessageAction = PostMessage_uiEventList[i] as Action<bool>;
+				postMessageAction(iResult);
 			}
 			PostMessage_uiEventList.Clear();
 		}
@@ -366,27 +366,27 @@ public class TeldatiaFacebookListener:MonoBehaviour
 		
 		if (PostImageEventList.Count > 0) {
 			for(int i=0; i<PostImageEventList.Count; ++i) { 
-				Action<bool> friendInfoArryAction = PostImageEventList[i] as Action<bool>;
-				friendInfoArryAction(iResult);
+				Action<bool> postImageAction = PostImageEventList[i] as Action<bool>;
+				postImageAction(iResult);
 			}
 			PostImageEventList.Clear();
 		}
 	}
 
-	void OnPlaceOrderResponse (string iResault)
+	void OnPlaceOrderResponse (string iResult)
 	{
-		PlaceOrderEvent (iResault);
+		PlaceOrderEvent (iResult);
 	}
 	
 	/// <summary>
 	/// Expects "&lt;bool&gt;;&lt;message&gt;" and parses it only when PlaceOrder_Response has
 	/// subscribers.
 	/// </summary>
-	void PlaceOrderEvent (string iResault)
+	void PlaceOrderEvent (string iResult)
 	{
 		if (PlaceOrder_Response != null) {
-			string[] tmp=iResault.Split(';');
-			TeldatiaFacebookManager.FBLog("PlaceOrder_Response = "+iResault);
+			string[] tmp=iResult.Split(';');
+			TeldatiaFacebookManager.FBLog("PlaceOrder_Response = "+iResult);
 			PlaceOrder_Response (bool.Parse(tmp[0]),tmp[1]);
 		}
 	}

@@ -10,7 +10,7 @@ public class TeldatiaTrhead : MonoBehaviour
 	static Queue threadObjectQueue;
 	static GameObject threadGameObject=null;
 	
-	static void CreateGaneObject ()
+	static void CreateGameObject ()
 	{
 		threadGameObject = new GameObject ("ADThread");
 		threadGameObject.AddComponent<TeldatiaTrhead>();
@@ -22,7 +22,7 @@ public class TeldatiaTrhead : MonoBehaviour
 	{
 		if(threadGameObject==null)
 		{
-			CreateGaneObject();
+			CreateGameObject();
 		}
 		threadObjectQueue.Enqueue(routine);	
 		

@@ -41,11 +41,11 @@ public class UIText:UIRoot
 				}
 				
 				TextMesh tMesh = tGO.AddComponent<TextMesh>();
-				MeshRenderer tRendner = tGO.AddComponent<MeshRenderer>();
+				MeshRenderer tRenderer = tGO.AddComponent<MeshRenderer>();
 				
 				tMesh.font = iFont;
-				tRendner.material = iMaterial;
-				tRendner.material.mainTexture = iTexture;
+				tRenderer.material = iMaterial;
+				tRenderer.material.mainTexture = iTexture;
 				
 				if(iScaleType == SCALE_RATIO.NonFixed){
 					tGO.transform.localScale = new Vector3(

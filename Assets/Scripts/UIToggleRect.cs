@@ -50,14 +50,14 @@ public class UIToggleRect:UIRect
 				}
 				
 				MeshFilter tMeshFilter = tGO.AddComponent<MeshFilter>();
-				MeshRenderer tRendner = tGO.AddComponent<MeshRenderer>();
+				MeshRenderer tRenderer = tGO.AddComponent<MeshRenderer>();
 		
 				tMeshFilter.mesh = Get2DMesh();
 				if(m_uvs != null)
 					tMeshFilter.mesh.uv = m_uvs[0];
 				
-				tRendner.material = iMaterial;
-				tRendner.material.mainTexture = iTextures[0];
+				tRenderer.material = iMaterial;
+				tRenderer.material.mainTexture = iTextures[0];
 				
 				
 				if(new Vector2().Equals(iSize)){
