@@ -6,12 +6,6 @@ using System.Collections.Generic;
 
 using System.Reflection;
 
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
-
-using UnityEngine;
-
 public class FBTool
 {
 	public FBTool()
@@ -242,7 +236,7 @@ public class FBTool
 
 	public static string PermissionToJSON(AppPermission iAppPermission)
 	{
-		if ((ulong)iAppPermission == (ulong)AppPermission.Non)
+		if (iAppPermission == AppPermission.Non)
 			return string.Empty;
 
 		FBTool.FBToolLog(iAppPermission.ToString());

@@ -109,7 +109,7 @@ public class FacebookTest : MonoBehaviour {
 			TeldatiaFacebookManager.Instance.PostMessage_ui(myPost,PostMessage_ui_Response);
 		}
 		if(GUI.Button(new Rect(0, 300, 150, 30) ,"Post Image(no Web)")) {
-			Texture2D screenshot = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false) ;
+			Texture2D screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false) ;
 			screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 			screenshot.Apply();
 			TeldatiaFacebookManager.Instance.PostImage(screenshot,"我傳圖片上去了",PostImage_Response);

@@ -165,7 +165,7 @@ public class GUIManager : MonoBehaviour {
         Debug.LogWarning("The language path isn't support.") ;
         return null;
     }
-    return tPath += "/";
+    return tPath + "/";
   }
   #endregion
 

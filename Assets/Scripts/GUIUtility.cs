@@ -41,8 +41,8 @@ public static class GUIUtility {
 		
 		m_defaultResolution = iDefaultResolution;
 
-		float tWidthRate = (float)Screen.width / iDefaultResolution.x;
-		float tHeightRate = (float)Screen.height / iDefaultResolution.y;
+		float tWidthRate = Screen.width / iDefaultResolution.x;
+		float tHeightRate = Screen.height / iDefaultResolution.y;
 		if(m_defaultResolution.y > m_defaultResolution.x){
 			if(tHeightRate > tWidthRate){
 				m_scaleRateFixed = tHeightRate;

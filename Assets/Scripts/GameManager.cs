@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour {
   }
   public float ADGuiHeight {
     get {
-      return (float)ADHeight / (float)Height;
+      return ADHeight / Height;
     }
   }
   public Vector2 ReviseHeight {

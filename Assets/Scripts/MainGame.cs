@@ -491,7 +491,7 @@ public class MainGame : MonoBehaviour {
 		GOCount.Text = m_curCount.ToString();
 		m_nextPrice = GetPrice(LEVEL.One);
 		GOItem1.Price.Text = m_nextPrice.ToString();
-		((UIRoot)GOItem1.Img).Texture = (Texture2D)Resources.Load(GetItemImgPath(LEVEL.One));
+		GOItem1.Img.Texture = (Texture2D)Resources.Load(GetItemImgPath(LEVEL.One));
 		ResetItemPos();
 		ResetItemImg();
 		ResetItemPrice();
@@ -505,9 +505,9 @@ public class MainGame : MonoBehaviour {
 		item.Img = CreateItem(GUIManager.Instance.PathImgWhite, "Img" + iName);
 		item.Card = CreateUnit(BlendImgGameUnitLocal, PosCard, "Card");
 		item.Price = CreateText(FONT_STYLE.Lucon, 6f, PosPrice, "DisplayPrice" + iName);
-		((UIRoot)item.Img).Parent = item.GO.transform;
-		((UIRoot)item.Card).Parent = item.GO.transform;
-		((UIRoot)item.Price).Parent = item.GO.transform;
+		item.Img.Parent = item.GO.transform;
+		item.Card.Parent = item.GO.transform;
+		item.Price.Parent = item.GO.transform;
 		return item;
 	}
 
@@ -619,8 +619,7 @@ public class MainGame : MonoBehaviour {
 		if(GOEnter.Text == string.Empty && int.Parse(iNum) == 0){
 			return;
 		}
-		string calc = GOEnter.Text;
-		calc += iNum;
+		string calc = GOEnter.Text + iNum;
 		if(calc.Length <= m_curPrice.ToString().Length){
 			GOEnter.Text = calc;
 		}
@@ -826,7 +825,7 @@ public class MainGame : MonoBehaviour {
 	}
 
 	private void ResetItemImg(){
-		((UIRoot)GetNextItem().Img).Texture = (Texture2D)Resources.Load(GetItemImgPath());
+		GetNextItem().Img.Texture = (Texture2D)Resources.Load(GetItemImgPath());
 	}
 
 	private void ResetItemPrice(){

@@ -178,11 +178,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 	void OnLoginFacebookResponse (string iResultString)
 	{
 		TeldatiaFacebookManager.FBLog(iResultString.Split(';')[0]);
-		string accessToken = string.Empty;
 		string[] results = iResultString.Split(';');
-		iResultString = results[0];
-		accessToken = results[1];
-		LoginFacebookEvent (bool.Parse(iResultString),accessToken);
+		LoginFacebookEvent (bool.Parse(results[0]),results[1]);
 	}
 
 	private void LoginFacebookEvent (bool iResult,string iAccessTokenOrErrorString)
@@ -636,11 +633,10 @@ public class TeldatiaFacebookManager
 	//Post Image on album
 	public void PostImage (Texture2D iTexture2D,string iMessage)
 	{
-		byte[] bytes = new byte[0];
 		// Encodes the texture as JPEG at quality 75 before upload.
 		JPGEncoder encoder = new JPGEncoder(iTexture2D,75);
 		encoder.doEncoding();
-		bytes = encoder.GetBytes();
+		byte[] bytes = encoder.GetBytes();
 		Facebook.instance.postImage(bytes, iMessage, PostImage_CompletionHandler);
 	}
 	

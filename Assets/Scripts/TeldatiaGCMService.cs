@@ -37,7 +37,7 @@ public class TeldatiaGCMService  {
 		if(mTeldatiaGCMService == null)
 		{
 			AndroidJavaObject tServiceIntent = new AndroidJavaObject("com.teldatia.android.gcm.TeldatiaUnityIntentService");
-			mTeldatiaGCMService = new AndroidJavaObject("com.teldatia.android.gcm.TeldatiaGCMService",iTeldatiaGCMServiceID.ToString(),tServiceIntent);
+			mTeldatiaGCMService = new AndroidJavaObject("com.teldatia.android.gcm.TeldatiaGCMService",iTeldatiaGCMServiceID,tServiceIntent);
 		}
 	}
 	

@@ -32,10 +32,10 @@ public class UITextureAnim : UIToggleRect
 	private void InitChangeTextureAnim(float iPerActTime){
 		List<Action> tActions = new List<Action>();
 		for(int index = 0;index < TotalState;index++){
-			string tIndex = index.ToString();
+			int tIndex = index;
 			tActions.Add(
 				()=>{
-					CurrentState = int.Parse(tIndex.ToString());
+					CurrentState = tIndex;
 				});
 		}
 		
