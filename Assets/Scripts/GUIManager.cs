@@ -321,13 +321,13 @@ public class GUIManager : MonoBehaviour {
 
   public UIRect CreateMask() {
     UIButton rMask = new UIButton(GetMaterial(MATERIAL_STYLE.Transparent), Resources.Load(PathImgMask) as Texture2D, new Vector2(GameManager.Instance.Width, GameManager.Instance.Height), SCALE_RATIO.Width, "Mask");
-    rMask.LayerZ = -7 ;
+    rMask.LayerZ = (int)LAYER_Z.L7 ;
     return rMask;
   }
 
   public GameObject CreateBlock() {
     GameObject tBlockObj = new GameObject("Block");
-    tBlockObj.transform.position = new Vector3(0, 0, -7f);
+    tBlockObj.transform.position = new Vector3(0, 0, (int)LAYER_Z.L7);
     BoxCollider tBoxCollider = tBlockObj.AddComponent<BoxCollider>();
     tBoxCollider.size = new Vector2(Screen.width, Screen.height) ;
     return tBlockObj;

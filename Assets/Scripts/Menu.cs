@@ -115,7 +115,7 @@ public class Menu : MonoBehaviour
         //加廣告
         tmpBg.GUIPosition = new Vector2(0, -GameManager.Instance.ADGuiHeight / 2);
 
-        tmpBg.LayerZ = -3;
+        tmpBg.LayerZ = (int)LAYER_Z.L3;
         tmpBg.OnMouse.DownEvent += () =>
         {
             TeldatiaSoundManager.Instance.PlaySE(SoundManager.Instance.Button);
@@ -138,7 +138,7 @@ public class Menu : MonoBehaviour
         UIToggleButton vUI = new UIToggleButton(GUIManager.Instance.GetMaterial(MATERIAL_STYLE.Color), BlendImgMenuUnit.GetTexture(), tmpUVList, vEvent, SCALE_RATIO.Holding, iName);
 
         vUI.GUIPosition = iGUIPosition;
-        vUI.LayerZ = -2;
+        vUI.LayerZ = (int)LAYER_Z.L2;
         vUI.OnMouse.DownEvent += () =>
         {
             TeldatiaSoundManager.Instance.PlaySE(SoundManager.Instance.Button);

@@ -36,11 +36,10 @@ public class TeldatiaSoundManager : MonoBehaviour {
 
 	private AudioSource[] m_AudioSource;
 	/// <summary>
-	/// Play and Mute index this array by casting eSource, so eSource.BGM must stay 0 for them to
-	/// act on the music source.
+	/// Indexed by casting eSource: one source for the music, one for the effects.
 	/// </summary>
-	private AudioSource BGMSource{get{return m_AudioSource[0];}}
-	private AudioSource SESource{get{return m_AudioSource[1];}}
+	private AudioSource BGMSource{get{return m_AudioSource[(int)eSource.BGM];}}
+	private AudioSource SESource{get{return m_AudioSource[(int)eSource.SE];}}
 
 	void Awake() {
 		
