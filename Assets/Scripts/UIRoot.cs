@@ -125,7 +125,7 @@ public abstract class UIRoot
         set { if (!CheckGOIsNull()) GO.transform.localEulerAngles = value; }
     }
 
-    public Vector3 RelaRotation
+    public Vector3 RelativeRotation
     {
         // Each assignment turns the object further by the given angles instead of setting them, so
         // assigning the same value twice doubles the turn.

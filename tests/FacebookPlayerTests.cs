@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The Facebook test panel and the messages the Java side sends it, through the player.</summary>
-public class FacebookJobTests
+public class FacebookPlayerTests
 {
     static string Label(List<string> screen, string start)
     {

@@ -3,8 +3,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The game's jobs, driven through the player as a user drives them.</summary>
-public class GameJobTests
+/// <summary>The game, driven through the player as a user drives it.</summary>
+public class GamePlayerTests
 {
     /// <summary>The text of the object so named on a screen, or null when it isn't shown.</summary>
     internal static string Text(List<string> screen, string name)
@@ -128,24 +128,24 @@ public sealed class PlayedGame
         {
             player.Send("tap BtnStart");
             List<string> screen = player.Send("wait 2.5");
-            for (string price; (price = GameJobTests.Text(screen, "DisplayPrice1") ?? GameJobTests.Text(screen, "DisplayPrice2")) != null;)
+            for (string price; (price = GamePlayerTests.Text(screen, "DisplayPrice1") ?? GamePlayerTests.Text(screen, "DisplayPrice2")) != null;)
             {
                 // On screen, the current price's card is the one in the middle.
                 price = screen.Where(l => l.Contains("DisplayPrice") && l.Contains("at (0.05,")).Select(l => Regex.Match(l, "\"(\\d+)\"").Groups[1].Value).First();
                 Prices.Add(price);
-                Counts.Add(int.Parse(GameJobTests.Text(screen, "DisplayCount")));
+                Counts.Add(int.Parse(GamePlayerTests.Text(screen, "DisplayCount")));
                 if (Prices.Count == 1)
                 {
-                    Entries.Add(GameJobTests.Text(player.Send("tap Btn0"), "DisplayEnter"));
+                    Entries.Add(GamePlayerTests.Text(player.Send("tap Btn0"), "DisplayEnter"));
                     player.Send("tap BtnDel");
                     foreach (char digit in price + "1") screen = player.Send("tap Btn" + digit);
-                    Entries.Add(GameJobTests.Text(screen, "DisplayEnter"));
-                    Entries.Add(GameJobTests.Text(player.Send("tap BtnDel"), "DisplayEnter"));
+                    Entries.Add(GamePlayerTests.Text(screen, "DisplayEnter"));
+                    Entries.Add(GamePlayerTests.Text(player.Send("tap BtnDel"), "DisplayEnter"));
                     player.Send("tap Btn" + (price[price.Length - 1] == '9' ? '8' : '9'));
                     player.Send("tap BtnEnter");
                     screen = player.Send("wait 0.5");
-                    Entries.Add(GameJobTests.Text(screen, "DisplayEnter"));
-                    Counts.Add(int.Parse(GameJobTests.Text(screen, "DisplayCount")));
+                    Entries.Add(GamePlayerTests.Text(screen, "DisplayEnter"));
+                    Counts.Add(int.Parse(GamePlayerTests.Text(screen, "DisplayCount")));
                 }
                 foreach (char digit in price) player.Send("tap Btn" + digit);
                 player.Send("tap BtnEnter");
@@ -183,13 +183,13 @@ public class PlayedGameTests : IClassFixture<PlayedGame>
     [Fact]
     public void Result_ShowsTheAccountTheTimesAndParticlesAndGoesBackToTheMenu()
     {
-        Assert.Equal(m_game.Prices.Sum(int.Parse).ToString(), GameJobTests.Text(m_game.Result, "Account"));
-        string time = GameJobTests.Text(m_game.Result, "CurrentTime");
+        Assert.Equal(m_game.Prices.Sum(int.Parse).ToString(), GamePlayerTests.Text(m_game.Result, "Account"));
+        string time = GamePlayerTests.Text(m_game.Result, "CurrentTime");
         Assert.Matches("^\\d\\d:\\d\\d$", time);
-        Assert.Equal(time, GameJobTests.Text(m_game.Result, "BestTime"));
-        Assert.True(GameJobTests.Shows(m_game.Result, "EndParticle(Clone)"));
+        Assert.Equal(time, GamePlayerTests.Text(m_game.Result, "BestTime"));
+        Assert.True(GamePlayerTests.Shows(m_game.Result, "EndParticle(Clone)"));
         Assert.StartsWith("Screen (Menu,", m_game.MenuAfter[0]);
-        Assert.Equal(time, GameJobTests.Text(m_game.MenuAfter, "BestTime"));
+        Assert.Equal(time, GamePlayerTests.Text(m_game.MenuAfter, "BestTime"));
     }
 
     [Fact]
