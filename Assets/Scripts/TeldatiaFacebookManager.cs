@@ -177,8 +177,8 @@ public class TeldatiaFacebookListener:MonoBehaviour
 	/// </summary>
 	void OnLoginFacebookResponse (string iResultString)
 	{
-		TeldatiaFacebookManager.FBLog(iResultString.Split(';')[0]);
 		string[] results = iResultString.Split(';');
+		TeldatiaFacebookManager.FBLog(results[0]);
 		LoginFacebookEvent (bool.Parse(results[0]),results[1]);
 	}
 
